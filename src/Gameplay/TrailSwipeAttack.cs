@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Gameplay
+{
+	public class TrailSwipeAttack : MonoBehaviour
+	{
+		TrailRenderer trailRenderer;
+		public UnityEvent[] onTriggerExitEvent;
+
+		void Awake ()
+		{
+			trailRenderer = GetComponent<TrailRenderer> ();
+			trailRenderer.sortingLayerName = "Main";
+			trailRenderer.sortingOrder = 3;
+		}
+
+		void OnTriggerExit2D (Collider2D col)
+		{
+			for (int i = 0; i < onTriggerExitEvent.Length; i++) {
+				onTriggerExitEvent [i].Invoke ();
+				// AttackOnSwipe runs once per listed event, so an empty array gives vibration but
+				// no attack.
+				ComponentCacher.Instance.StickmanController.AttackOnSwipe ();
+			}
+			SoundManager.Instance.Vibrate ();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using Spine.Unity;
+
+public class NewBehaviourScript : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		// Tints the whole skeleton once, when the object starts.
+		GetComponent<SkeletonAnimator> ().skeleton.SetColor (new Color (255, 255, 255, 100));
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
