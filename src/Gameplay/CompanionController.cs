@@ -38,6 +38,7 @@ namespace Gameplay
             playerTrans = ComponentCacher.Instance.PlayerTrans;
             petState = followState;
             currentSpeed = speed;
+            GameStateManager.gameStateChanged += GameStateCallback;
         }
 
         void Update() {
@@ -45,6 +46,7 @@ namespace Gameplay
         }
 
         void OnDestroy() {
+            GameStateManager.gameStateChanged -= GameStateCallback;
         }
 
         void GameStateCallback(GameState state) {

@@ -170,9 +170,8 @@ namespace Gameplay
             for (int i = 0; i < ueEnemyDie.Length; i++)
             {
                 ueEnemyDie[i].Invoke();
-                // The sound plays once per die event, so several listeners mean several sounds.
-                SoundManager.Instance.MakeSFXEnemySound(1);
             }
+            SoundManager.Instance.MakeSFXEnemySound(1);
 
             // The dead flag makes Die idempotent, so a second hit will not fire events or the kill
             // counter again.

@@ -32,7 +32,6 @@ namespace Gameplay
 			case GameState.START:
 				try
 				{
-					pet				= (GameObject)Instantiate(Resources.Load(string.Format("Prefabs/Pets/Pref Pet {0}", GameplayConstructor.Instance.PetID)) as GameObject);
 					pet.SetActive (true);
 					pet.GetComponent<CompanionController>().SetPositionOnAwake ();
 				}

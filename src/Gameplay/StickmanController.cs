@@ -454,10 +454,6 @@ namespace Gameplay
 			playerInput.AddCharacterJumpListener(PointerDownJump);
 		}
 
-		/// <summary>
-		/// The grounded branch is overwritten, so this always ends in fallState; fall then moves to
-		/// run on ground.
-		/// </summary>
 		public void SetStateOnEnable()
 		{
 			if (playerMovement.isGrounded)
@@ -465,7 +461,8 @@ namespace Gameplay
 				anim.SetTrigger(runClip);
 				currentState = runState;
 			}
-			currentState = fallState;
+			else
+				currentState = fallState;
 			enabled = true;
 		}
 

@@ -19,10 +19,8 @@ namespace Gameplay
 		{
 			for (int i = 0; i < onTriggerExitEvent.Length; i++) {
 				onTriggerExitEvent [i].Invoke ();
-				// AttackOnSwipe runs once per listed event, so an empty array gives vibration but
-				// no attack.
-				ComponentCacher.Instance.StickmanController.AttackOnSwipe ();
 			}
+			ComponentCacher.Instance.StickmanController.AttackOnSwipe ();
 			SoundManager.Instance.Vibrate ();
 		}
 	}

@@ -1,0 +1,10 @@
+namespace Gameplay
+{
+	/// <summary>
+	/// Kind of bonus a BonusUnit gives.
+	/// </summary>
+	public enum BonusStuff
+	{
+		BONUS
+	}
+}
