@@ -4,6 +4,11 @@ using UnityEngine.SceneManagement;
 
 public static class Game
 {
+	/// <summary>
+	/// Port of the web API stand-in on 127.0.0.1; Start moves it to a free one when it is taken.
+	/// </summary>
+	public static int WebApiPort = 5080;
+
 	public static void Register()
 	{
 		EngineHost.RegisterScene(0, LaunchScene.Build);
@@ -14,10 +19,11 @@ public static class Game
 	}
 
 	/// <summary>
-	/// Loads the launch scene, then the main menu it hands over to.
+	/// Starts the web API stand-in, loads the launch scene, then the main menu it hands over to.
 	/// </summary>
 	public static void Start()
 	{
+		WebApiPort = WebApiServer.Start(WebApiPort);
 		SceneManager.LoadScene(0);
 		EngineHost.RunFrame();
 		SceneManager.LoadScene(1);

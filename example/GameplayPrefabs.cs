@@ -138,7 +138,9 @@ public static class GameplayPrefabs
 		// Dropped from above the screen: it lands after the generator's first look for it (1 s).
 		root.transform.position = new Vector3(0f, 8f, 0f);
 
-		Rigidbody2D body = Add<Rigidbody2D>(root);
+		// The feet stand below every trigger on the road, so the body's box alone meets a trap, a
+		// monster's attack zone or an item, once; both are solid, so neither strikes a monster.
+		Add<Rigidbody2D>(root);
 		CircleCollider2D feet = Add<CircleCollider2D>(root);
 		feet.radius = 0.05f;
 		feet.offset = new Vector2(0f, 0.05f);
@@ -158,6 +160,7 @@ public static class GameplayPrefabs
 		StickmanEventReceiver receiver = Add<StickmanEventReceiver>(model);
 		GameObject weaponGo = Go("Weapon", model);
 		weaponGo.layer = PlayerLayer;
+		// The swing reaches ahead at a monster's chest, above the blades on the road.
 		BoxCollider2D weapon = Add<BoxCollider2D>(weaponGo);
 		weapon.isTrigger = true;
 		weapon.size = new Vector2(2.2f, 0.7f);
@@ -177,6 +180,8 @@ public static class GameplayPrefabs
 		Build.Set(movement, "whatAreSurface", (LayerMask)((1 << GroundLayer) | (1 << HighGroundLayer)));
 		Build.Set(movement, "whatIsHighGround", (LayerMask)(1 << HighGroundLayer));
 		Build.Set(movement, "whatIsGround", (LayerMask)(1 << GroundLayer));
+		// The speed a revive restores (MoveOnReborn); the stage's speed-up sets it again.
+		movement.runSpeed = 7f;
 		movement.jumpForce = new Vector2(0f, 400f);
 		movement.jumpForce2 = new Vector2(0f, 380f);
 		GameObject upper = Go("Upper Ray Point", root);
@@ -236,7 +241,10 @@ public static class GameplayPrefabs
 
 	// ------------------------------------------------------------------ pooled prefabs (inactive, as pools want them)
 
-	/// <summary>A one-way platform: its top is at its pivot.</summary>
+	/// <summary>
+	/// A one-way platform, its top at its pivot: a solid box that HighGround switches on only while
+	/// the hero is above, and a trigger of the same size, always on, that the swipe's ray finds.
+	/// </summary>
 	static GameObject HighGroundPrefab(int kind)
 	{
 		GameObject root = Go("High Ground " + kind, null, false);
@@ -245,6 +253,12 @@ public static class GameplayPrefabs
 		BoxCollider2D box = Add<BoxCollider2D>(root);
 		box.size = new Vector2(HighGroundWidth[kind - 1], 0.4f);
 		box.offset = new Vector2(0f, -0.2f);
+		GameObject surface = Go("Surface", root);
+		surface.layer = HighGroundLayer;
+		BoxCollider2D trigger = Add<BoxCollider2D>(surface);
+		trigger.isTrigger = true;
+		trigger.size = box.size;
+		trigger.offset = box.offset;
 		Build.Set(highGround, "trans", root.transform);
 		Build.Set(highGround, "box2D", box);
 		Build.Set(highGround, "outScreen", 15f);
@@ -266,7 +280,7 @@ public static class GameplayPrefabs
 		AnimationEventTrigger events = Add<AnimationEventTrigger>(root);
 		EnemyAttacker attacker = Add<EnemyAttacker>(root);
 		BonusStuffGameplay bonus = Add<BonusStuffGameplay>(root);
-		OnActivitiveChange activitive = Add<OnActivitiveChange>(root);
+		Add<OnActivitiveChange>(root);
 		Defaults(root);
 
 		anim.AddEvent("Atk", 0.25f, "InvokeDamageEvent");
@@ -286,6 +300,7 @@ public static class GameplayPrefabs
 		unit.bonusValue = 100 * id;
 		bonus.listBonusThings = new List<BonusUnit> { unit };
 
+		// The body comes first: a swing that meets body and zone at once kills before an attack starts.
 		Contact(root, "Hurt Box", false, new Vector2(0.8f, 1.5f), new Vector2(0f, 0.9f), enemy.Die);
 		Contact(root, "Attack Zone", true, new Vector2(0.8f, 1.5f), new Vector2(0f, 0.9f), enemy.Attack);
 		return root;
@@ -417,7 +432,7 @@ public static class GameplayPrefabs
 	/// </summary>
 	public static void Defaults(GameObject root)
 	{
-		foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
+		foreach (MonoBehaviour mb in root.transform.GetComponentsInChildren<MonoBehaviour>(true))
 		{
 			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{

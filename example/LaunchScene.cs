@@ -24,7 +24,7 @@ public static class LaunchScene
 
 		Add<AnalyticsManager>(Go("Analytics Manager"));
 		Add<NotificationManager>(Go("Notification Manager"));
-		Add<DailyQuestManager>(Go("Daily Quest Manager"));
+		Set(Add<DailyQuestManager>(Go("Daily Quest Manager")), "urlTimeServer", "http://127.0.0.1:" + Game.WebApiPort + "/v1/time");
 		Add<Gameplay.BackgroundManager>(Go("Background Manager"));
 		GameplayPrefabs.AddPools(Go("Scriptable Pool Creater"));
 	}

@@ -64,11 +64,14 @@ public static class MenuScene
 			GameObject slot = Btn(go, "Skill " + i, () => hero.ShowSkillInfoDetail(id));
 			VisualSkillInfo skill = new VisualSkillInfo();
 			skill.buttonUpgrade = Btn(slot, "Button Upgrade", () => hero.TryUpgradeSkill(id));
+			skill.price = Label(skill.buttonUpgrade, "Price");
 			skills.Add(Fill(skill, slot));
 		}
 		Set(hero, "listSkillInfo", skills);
 		hero.buttonSelect = Btn(go, "Button Select", hero.SelectMainCharacter);
 		hero.buttonUnlock = Btn(go, "Button Unlock", hero.UnlockCharacter);
+		hero.textPrice = Label(hero.buttonUnlock, "Price");
+		hero.iconGoldUnlock = Go("Icon Gold", hero.buttonUnlock);
 		hero.buttonTry = Btn(go, "Button Try", hero.TryCharacter);
 		hero.skillDetailPanel = Go("Skill Detail", go, false);
 		foreach (string field in new string[] { "skillName", "currentLevel", "nextLevel", "currentDuration", "nextDuration", "currentCooldown", "nextCooldown" })
@@ -139,9 +142,16 @@ public static class MenuScene
 			GameObject slot = Go("Quest Slot " + i, go);
 			VisualMainQuest visual = new VisualMainQuest();
 			visual.buttonClaim = Btn(slot, "Button Claim", () => quest.ClaimQuestReward(id));
+			visual.progressBar = Go("Progress Bar", slot);
+			visual.textProgress = Label(visual.progressBar, "Progress Text");
+			visual.imageProgress = Add<Image>(Go("Progress Image", visual.progressBar));
 			quest.listVisualMainQuest.Add(Fill(visual, slot));
 		}
 		quest.claimDailyQuestRewardButton = Btn(go, "Button Claim Daily", quest.ClaimDailyQuestReward);
+		quest.claimDailyQuestRewardButton.SetActive(false);
+		quest.dailyQuestProgressBar = Go("Daily Progress Bar", go);
+		quest.dailyQuestProgressText = Label(quest.dailyQuestProgressBar, "Progress Text");
+		quest.dailyQuestProgressImage = Add<Image>(Go("Progress Image", quest.dailyQuestProgressBar));
 		Fill(quest);
 
 		// Settings: each toggle hands its state to SoundManager through the screen
@@ -213,6 +223,7 @@ public static class MenuScene
 	{
 		GameObject go = Go("Gift Code");
 		GiftCode gift = Add<GiftCode>(go);
+		Set(gift, "urlAPI", "http://127.0.0.1:" + Game.WebApiPort + "/v1/giftcode");
 		GameObject panel = Go("Panel", go, false);
 		Set(gift, "panelGiftCode", panel);
 		gift.inputField = Add<InputField>(Go("Input Code", panel));

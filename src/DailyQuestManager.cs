@@ -16,6 +16,8 @@ public class DailyQuestManager : MonoBehaviour
 	private int currentProgress;
 	[SerializeField]
 	private DailyQuestData dailyQuestData;
+	[SerializeField]
+	private string urlTimeServer = "http://api.timeservice.example/v1/time";
 
     public DateTime currentTime = new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
 
@@ -44,6 +46,7 @@ public class DailyQuestManager : MonoBehaviour
 			}
 		}
 		LoadDailyQuestData();
+		StartCoroutine(GetTimeServer());
 	}
 
 	public ManualDailyQuest ManualDailyQuest
@@ -206,7 +209,7 @@ public class DailyQuestManager : MonoBehaviour
 
     public IEnumerator GetTimeServer()
     {
-        WWW getTime = new WWW("http://api.timeservice.example/v1/time");
+        WWW getTime = new WWW(urlTimeServer);
         yield return getTime;
         JSONNode json = JSON.Parse(getTime.text);
         if (json != null && json["status"].AsInt == 1)
@@ -217,6 +220,7 @@ public class DailyQuestManager : MonoBehaviour
         {
             currentTime = DateTime.Now;
         }
+        RefreshDailyQuest(currentTime);
     }
 
     public void RefreshDailyQuest(DateTime currentTime)

@@ -16,6 +16,7 @@ public class GiftCode : MonoBehaviour
 	public InputField inputField;
 	public Text messageText;
 	private int valueGiftCode;
+	[SerializeField]
 	private string urlAPI 							= "http://api.gamestudio.example/v1/giftcode";
 	private string message;
 	[SerializeField]

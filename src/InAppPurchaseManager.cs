@@ -43,6 +43,7 @@ public class InAppPurchaseManager : MonoBehaviour {
         AndroidInAppPurchaseManager.Client.AddProduct(keyDictionary["CHARACTER3SALE"]);
         AndroidInAppPurchaseManager.Client.AddProduct(keyDictionary["CHARACTER4"]);
         AndroidInAppPurchaseManager.Client.AddProduct(keyDictionary["CHARACTER5"]);
+        AndroidInAppPurchaseManager.Client.AddProduct(keyDictionary["CHARACTER6"]);
 
         AndroidInAppPurchaseManager.Client.AddProduct(keyDictionary["SALEPACK1"]);
         AndroidInAppPurchaseManager.Client.AddProduct(keyDictionary["SALEPACK2"]);

@@ -119,6 +119,8 @@ namespace UI
 			// always paid in gold.
 			ShowMaterialIcon (0);
 			GetPetData (currentPetID).Available = true;
+			BinaryDataManager.Instance.GameStatistics.PetUnlocked++;
+			StartCoroutine (canvasQuest.UpdateSpecificQuestStatus (EMainQuest.UNLOCKPET));
 			StartCoroutine (EffectSummon ());
 			buttonSummon.SetActive (false);
 			buttonUpgrade.SetActive (true);

@@ -364,9 +364,7 @@ namespace UI
             else
             {
                 dailyQuestProgressBar.SetActive(false);
-                // Claim button also shows in the cleared state, where claiming indexes past the
-                // reward list and only logs errors.
-                claimDailyQuestRewardButton.SetActive(true);
+                claimDailyQuestRewardButton.SetActive(false);
                 dailyQuestContent.text = SoundManager.Instance.GetString("Daily Quest Cleared");
                 goldDailyReward.gameObject.SetActive(false);
                 staminaDailyReward.gameObject.SetActive(false);
@@ -380,9 +378,9 @@ namespace UI
         private void PresentDailyQuestReward(int currentDailyQuestID)
         {
             goldDailyReward.gameObject.SetActive(true);
-            goldDailyReward.text = manualDailyQuest.listDailyQuest[currentDailyQuestID].listReward[0].rewardValue.ToString();
+            goldDailyReward.text = DailyQuestManager.Instance.DailyQuestData.listDailyQuest[currentDailyQuestID].listReward[0].rewardValue.ToString();
             staminaDailyReward.gameObject.SetActive(true);
-            staminaDailyReward.text = manualDailyQuest.listDailyQuest[currentDailyQuestID].listReward[1].rewardValue.ToString();
+            staminaDailyReward.text = DailyQuestManager.Instance.DailyQuestData.listDailyQuest[currentDailyQuestID].listReward[1].rewardValue.ToString();
         }
 
         /// <summary>
@@ -455,7 +453,7 @@ namespace UI
             int currentDailyQuestID = DailyQuestManager.Instance.DailyQuestData.CurrentDailyQuestID;
             try
             {
-                canvasAsset.ModifyGoldAsset(manualDailyQuest.listDailyQuest[currentDailyQuestID].listReward[0].rewardValue);
+                canvasAsset.ModifyGoldAsset(DailyQuestManager.Instance.DailyQuestData.listDailyQuest[currentDailyQuestID].listReward[0].rewardValue);
             }
             catch
             {
@@ -463,7 +461,7 @@ namespace UI
             }
             try
             {
-                canvasAsset.ModifyStaminaAsset(manualDailyQuest.listDailyQuest[currentDailyQuestID].listReward[1].rewardValue);
+                canvasAsset.ModifyStaminaAsset(DailyQuestManager.Instance.DailyQuestData.listDailyQuest[currentDailyQuestID].listReward[1].rewardValue);
             }
             catch {
                 Debug.LogError("canvasAsset.ModifyStaminaAsset");

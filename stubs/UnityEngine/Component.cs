@@ -60,6 +60,11 @@ namespace UnityEngine
 			return FindInChildren<T>(false, false);
 		}
 
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return FindInChildren<T>(includeInactive, false);
+		}
+
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = transform; t != null; t = t.m_Parent)

@@ -622,6 +622,15 @@ namespace UnityEngine
 				SendDestroyTree(child.gameObject);
 		}
 
+		internal static void ForgetSilently(Object obj)
+		{
+			GameObject go = obj as GameObject;
+			if (go != null)
+				MarkDestroyed(go);
+			else
+				obj.destroyed = true;
+		}
+
 		private static void MarkDestroyed(GameObject go)
 		{
 			go.destroyed = true;

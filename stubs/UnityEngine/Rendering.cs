@@ -70,19 +70,21 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays nothing; isPlaying stays true after Play() until Stop().</summary>
+	/// <summary>Plays nothing; isPlaying stays true after Play() for a one-shot effect's second of game time, or until Stop().</summary>
 	public sealed class ParticleSystem : Component
 	{
 		[NonSerialized] internal bool m_Playing;
+		[NonSerialized] private float m_EndTime;
 
 		public bool isPlaying
 		{
-			get { return m_Playing; }
+			get { return m_Playing && Time.time < m_EndTime; }
 		}
 
 		public void Play()
 		{
 			m_Playing = true;
+			m_EndTime = Time.time + 1f;
 		}
 
 		public void Stop()

@@ -28,8 +28,14 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
+		/// <summary>For EngineHost.Reset: the cached assets are destroyed silently, so old references equal null.</summary>
 		internal static void ClearCache()
 		{
+			foreach (Object asset in cache.Values)
+			{
+				if ((object)asset != null)
+					EngineHost.ForgetSilently(asset);
+			}
 			cache.Clear();
 		}
 

@@ -1,6 +1,7 @@
 // Test helper: starts the game as the program does, in a data folder of the test's own, driven by typed commands.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -23,8 +24,8 @@ public static class TestGame
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		}
 		EngineHost.Reset();
-		// Statics outlive the app in one test process: the singletons and static events start empty on a real start.
-		foreach (Type type in typeof(SoundManager).Assembly.GetTypes())
+		// Statics outlive the app in one test process: the singletons and static events (the game's and the plug-ins') start empty on a real start.
+		foreach (Type type in typeof(SoundManager).Assembly.GetTypes().Concat(typeof(AndroidToast).Assembly.GetTypes()))
 		{
 			if (type.ContainsGenericParameters)
 				continue;
