@@ -40,14 +40,14 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		/// <summary>$GAME_DATA_DIR if set (read each time), else ~/.local/share/stickman-runner; created if missing.</summary>
+		/// <summary>$GAME_DATA_DIR if set (read each time), else ~/.local/share/runner-game; created if missing.</summary>
 		public static string persistentDataPath
 		{
 			get
 			{
 				string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
 				if (string.IsNullOrEmpty(dir))
-					dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "stickman-runner");
+					dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "runner-game");
 				Directory.CreateDirectory(dir);
 				return dir;
 			}
