@@ -27,7 +27,8 @@ namespace UnityEngine
 		public bool isKinematic
 		{
 			get { return m_IsKinematic; }
-			set { m_IsKinematic = value; }
+			// Turning a body kinematic stops it, as the scripts' kinematic on/off toggle relies on.
+			set { m_IsKinematic = value; if (value) velocity = Vector2.zero; }
 		}
 
 		/// <summary>A continuous force (mass 1): applied over the next physics step of Time.fixedDeltaTime, as Unity does.</summary>
