@@ -196,44 +196,26 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOFade(this Image target, float endValue, float duration)
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                float start = target.color.a;
-                return t =>
-                {
-                    Color c = target.color;
-                    c.a = DOTween.Lerp(start, endValue, t);
-                    target.color = c;
-                };
-            }));
-        }
-
-        public static Tweener DOFade(this Text target, float endValue, float duration)
-        {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                float start = target.color.a;
-                return t =>
-                {
-                    Color c = target.color;
-                    c.a = DOTween.Lerp(start, endValue, t);
-                    target.color = c;
-                };
-            }));
+            return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
+            return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        static Tweener FadeColor(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
             return DOTween.Add(new Tweener(target, duration, () =>
             {
-                float start = target.color.a;
+                float start = get().a;
                 return t =>
                 {
-                    Color c = target.color;
+                    Color c = get();
                     c.a = DOTween.Lerp(start, endValue, t);
-                    target.color = c;
+                    set(c);
                 };
             }));
         }
