@@ -15,6 +15,10 @@ public static class GameplayPrefabs
 	public const int PlayerLayer = 10;
 	public const int EnemyLayer = 11;
 	public const int ItemLayer = 12;
+	// The skills' and pets' weapons meet only what they strike; the triggers that hurt the hero
+	// when anything enters them (a monster's attack zone, traps) are kept apart from them.
+	public const int PlayerWeaponLayer = 13;
+	public const int EnemyAttackLayer = 14;
 
 	// Prefabs that scenes reference directly (not loaded by the scripts) live under this path.
 	const string Host = "Host Prefabs/";
@@ -165,7 +169,7 @@ public static class GameplayPrefabs
 		weapon.isTrigger = true;
 		weapon.size = new Vector2(2.2f, 0.7f);
 		weapon.offset = new Vector2(1.4f, 1.15f);
-		weapon.enabled = false;
+		weaponGo.SetActive(false);
 		receiver.stickmanController = stickman;
 		receiver.weapon = weapon;
 		foreach (string attack in new string[] { "Atk1", "Atk2", "JumpAtk1", "JumpAtk2" })
@@ -193,7 +197,7 @@ public static class GameplayPrefabs
 		stickman.normalGravity = 3f;
 		stickman.rebornEffect = Go("Reborn Effect", root, false);
 		GameObject explose = Go("Explose Reborn Effect", root);
-		explose.layer = PlayerLayer;
+		explose.layer = PlayerWeaponLayer;
 		Add<ParticleSystem>(explose);
 		stickman.exploseRebornEffect = Add<CircleCollider2D>(explose);
 		stickman.exploseRebornEffect.isTrigger = true;
@@ -215,6 +219,7 @@ public static class GameplayPrefabs
 		Build.Set(baseAttack, "skillNumber", 0);
 		baseAttack.playerInput = input;
 		baseAttack.stickmanController = stickman;
+		SkillPrefabs.AddHeroSkills(root, id);
 
 		Defaults(root);
 		return root;
@@ -235,6 +240,7 @@ public static class GameplayPrefabs
 		companion.offsetSpeed = 1f;
 		companion.offsetWayPoint = new Vector2(-1.5f, 1.5f);
 		companion.yGround = RoadTop;
+		SkillPrefabs.AddPetSkill(root, id);
 		Defaults(root);
 		return root;
 	}
@@ -243,7 +249,8 @@ public static class GameplayPrefabs
 
 	/// <summary>
 	/// A one-way platform, its top at its pivot: a solid box that HighGround switches on only while
-	/// the hero is above, and a trigger of the same size, always on, that the swipe's ray finds.
+	/// the hero is above, and a thin trigger along its top, always on, that the swipe's ray finds
+	/// (the swipe sets the hero 0.6 above it, high enough for HighGround to switch the box on).
 	/// </summary>
 	static GameObject HighGroundPrefab(int kind)
 	{
@@ -257,8 +264,8 @@ public static class GameplayPrefabs
 		surface.layer = HighGroundLayer;
 		BoxCollider2D trigger = Add<BoxCollider2D>(surface);
 		trigger.isTrigger = true;
-		trigger.size = box.size;
-		trigger.offset = box.offset;
+		trigger.size = new Vector2(box.size.x, 0.1f);
+		trigger.offset = new Vector2(0f, -0.05f);
 		Build.Set(highGround, "trans", root.transform);
 		Build.Set(highGround, "box2D", box);
 		Build.Set(highGround, "outScreen", 15f);
@@ -303,6 +310,7 @@ public static class GameplayPrefabs
 		// The body comes first: a swing that meets body and zone at once kills before an attack starts.
 		Contact(root, "Hurt Box", false, new Vector2(0.8f, 1.5f), new Vector2(0f, 0.9f), enemy.Die);
 		Contact(root, "Attack Zone", true, new Vector2(0.8f, 1.5f), new Vector2(0f, 0.9f), enemy.Attack);
+		root.transform.Find("Attack Zone").gameObject.layer = EnemyAttackLayer;
 		return root;
 	}
 
@@ -310,7 +318,7 @@ public static class GameplayPrefabs
 	static GameObject SwordTrap(string name, Vector2 size)
 	{
 		GameObject root = Go(name, null, false);
-		root.layer = EnemyLayer;
+		root.layer = EnemyAttackLayer;
 		EnemyAttacker attacker = Add<EnemyAttacker>(root);
 		PassScreen(root, true);
 		Contact(root, null, true, size, new Vector2(0f, 0.15f + size.y / 2f), attacker.MakeDamage);
@@ -321,7 +329,7 @@ public static class GameplayPrefabs
 	static GameObject Javelin()
 	{
 		GameObject root = Go("Javelin", null, false);
-		root.layer = EnemyLayer;
+		root.layer = EnemyAttackLayer;
 		EnemyAttacker attacker = Add<EnemyAttacker>(root);
 		MoveRotation move = Add<MoveRotation>(root);
 		move.moveSpeed = 10f;
@@ -479,12 +487,12 @@ public class StickmanEventReceiver : MonoBehaviour
 
 	void WeaponOn()
 	{
-		weapon.enabled = true;
+		weapon.gameObject.SetActive(true);
 	}
 
 	void WeaponOff()
 	{
-		weapon.enabled = false;
+		weapon.gameObject.SetActive(false);
 	}
 }
 

@@ -84,8 +84,6 @@ public static class GameplayScene
 		stuff.pfFireTailMaterial = GameplayPrefabs.Load("Fire Tail Material").transform;
 		stuff.pfIceStoneMaterial = GameplayPrefabs.Load("Ice Stone Material").transform;
 		stuff.listBoss = new List<GameObject>();
-		stuff.entrance = Go("Entrance", stuffGo, false).transform;
-		stuff.exitGate = Go("Exit Gate", stuffGo, false).transform;
 		stuff.bossExplosionEffect = Add<ParticleSystem>(Go("Boss Explosion Effect", stuffGo));
 		stuff.bossClearEffect = Go("Boss Clear Effect", stuffGo, false).transform;
 		goldGenerator.goldStore = GameplayPrefabs.GoldStore;
@@ -185,8 +183,9 @@ public static class GameplayScene
 
 		GameObject swipeGo = Go("Swipe Attack", hud);
 		SwipeAttack swipeAttack = Add<SwipeAttack>(swipeGo);
-		swipeAttack.trail = Go("Trail", swipeGo, false).transform;
-		swipeAttack.swipeText = Label(Go("Swipe Text", swipeGo, false), "Text");
+		// The combo count shows while the finish's swipes go on.
+		swipeAttack.swipeText = Label(swipeGo, "Swipe Text");
+		swipeAttack.swipeText.gameObject.SetActive(false);
 		swipeAttack.demoHand = Go("Demo Hand", swipeGo, false).transform;
 		swipeAttack.multiKillCounter = multiKill;
 		gameStateManager.swipeAttack = swipeAttack;
@@ -211,7 +210,9 @@ public static class GameplayScene
 			Image button = Img(controller, i == 0 ? "Button Attack" : "Button Skill " + i);
 			Add<EventTrigger>(button.gameObject);
 			imgSkill.Add(button);
+			// Hidden until another skill is in use.
 			imgLock.Add(Img(button.gameObject, "Image Lock"));
+			imgLock[i].enabled = false;
 			Image cooldown = Img(button.gameObject, "Image Cooldown");
 			cooldown.fillAmount = 0f;
 			imgCooldown.Add(cooldown);
@@ -312,6 +313,9 @@ public static class GameplayScene
 		Set(cacher, "textMeshManager", textMeshManager);
 		Set(cacher, "cameraTrans", cameraGo.transform);
 		Set(cacher, "camFollow", camFollow);
+
+		// The bosses, the gates after them, the finish's trail and the stage switching effect.
+		StagePrefabs.Build(stuff, gameStateManager, swipeAttack, hud);
 
 		foreach (GameObject go in EngineHost.AllObjects)
 		{

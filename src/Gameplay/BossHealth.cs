@@ -101,9 +101,8 @@ namespace Gameplay
                 case GameState.LEAVEPORTAL:
                     break;
                 case GameState.REBORN:
-                    // Reborn gives back one point of health, and the setter is bypassed, so the
-                    // bar and text do not update until the next change.
-                    currentHealth++;
+                    // Reborn gives back one point of health.
+                    CurrentHealth++;
                     box2D.enabled = true;
                     break;
                 case GameState.NEXTSTAGE:

@@ -9,6 +9,7 @@ namespace Gameplay
 		void Update();
 		void PointerDownJump();
 		void PointerDownAttack();
+		void PointerEndDrag();
 		void FinishAnimationAttack();
 	}
 }

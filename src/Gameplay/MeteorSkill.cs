@@ -213,6 +213,9 @@ namespace Gameplay
         }
 
         private void MakeMeteorFallSound() {
+            if (!SoundManager.Instance.soundOn)
+                return;
+
             for (int i = 0; i < listFallSound.Count; i++) {
                 if (!listFallSound[i].isPlaying) {
                     listFallSound[i].Play();

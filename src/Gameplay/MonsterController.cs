@@ -139,6 +139,7 @@ namespace Gameplay
         private bool enableSwipeControl;
         void On_SwipeEnd(Gesture gesture)
         {
+            currentState.PointerEndDrag();
         }
 
         private void SetStateOnEnable()

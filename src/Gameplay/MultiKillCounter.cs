@@ -135,8 +135,7 @@ namespace Gameplay
         {
             
 
-            // Credits the unscaled value while the text shows it multiplied by the factor.
-            int scoreBonus = comboCount * 1000;
+            int scoreBonus = (int)(comboCount * 1000 * runtimeScoreBonusFactor);
             multiKillBonus.SetActive(false);
 
             try
@@ -149,7 +148,7 @@ namespace Gameplay
                 playerScoreManager.KillingPoint += scoreBonus;
             }
 
-            textBonus.text = (scoreBonus*runtimeScoreBonusFactor).ToString();
+            textBonus.text = scoreBonus.ToString();
 
             multiKillBonus.SetActive(true);
         }

@@ -186,6 +186,9 @@ namespace Gameplay
         }
 
         private void MakeThunderSound() {
+            if (!SoundManager.Instance.soundOn)
+                return;
+
             // Plays the first idle source, so overlapping casts use separate sources; if every
             // source is busy, no sound plays.
             for (int i = 0; i < listASThunder.Count; i++) {

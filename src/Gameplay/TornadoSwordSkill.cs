@@ -127,11 +127,11 @@ namespace Gameplay
 		{
 			base.SuddenInterruptSkill ();
 
-			// Unlike the boss case, this path leaves the speed factor and the base-attack lock
-			// unchanged.
 			this.StopAllCoroutines ();
 
 			this.playerHealth.MakeCharacterCanBeHit (true);
+			this.gameStateManager.InvokeSpeedyEvent (1f, false);
+			ComponentCacher.Instance.PlayerBaseAttack.LockBaseAttack (false);
 
 			this.deActiveTornado.Invoke ();
 			this.audioSource.Stop ();

@@ -170,6 +170,20 @@ namespace UnityEngine
 	{
 		internal static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
+		/// <summary>The layer collision matrix of the project's Physics 2D settings: pairs of layers whose colliders never meet.</summary>
+		private static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			ignoredLayers[layer1, layer2] = ignore;
+			ignoredLayers[layer2, layer1] = ignore;
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return ignoredLayers[layer1, layer2];
+		}
+
 		/// <summary>The first enabled collider (triggers too) of an active object on a layer in the mask that overlaps the circle.</summary>
 		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
 		{
@@ -314,7 +328,7 @@ namespace UnityEngine
 				float oldBottom = bottom - movedY;
 				foreach (Collider2D ground in usable)
 				{
-					if (ground.m_IsTrigger || ReferenceEquals(ground.stepBody, body))
+					if (ground.m_IsTrigger || ReferenceEquals(ground.stepBody, body) || Physics2D.GetIgnoreLayerCollision(own.gameObject.layer, ground.gameObject.layer))
 						continue;
 					if (ground.stepBody != null && !ground.stepBody.m_IsKinematic)
 						continue;
@@ -383,6 +397,8 @@ namespace UnityEngine
 		private static void TestPair(Collider2D a, Collider2D b, HashSet<TriggerPair> now, List<TriggerPair> entered)
 		{
 			if (!a.m_IsTrigger && !b.m_IsTrigger)
+				return;
+			if (Physics2D.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
 				return;
 			if (ReferenceEquals(a.stepBody, b.stepBody))
 				return;
