@@ -43,7 +43,7 @@ public class SkillTests
 			Run("tap Canvas Main Menu/Button Pet", "wait 0.5", "tap Canvas Pet/Pet " + pet + "/Button Summon", "wait 0.6", "tap Canvas Pet/Pet " + pet + "/Button Select");
 		Run(menu);
 		Run("tap Canvas Main Menu/Button Play", "wait 0.5");
-		UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SKILL_SEED") ?? seed.ToString()));
+		UnityEngine.Random.InitState(seed);
 		Run("tap Canvas Power Up/Button Start");
 		GameStateManager.gameStateChanged += s => states.Add(s);
 		EnemyController.enemyKilled += () => kills++;
@@ -67,9 +67,7 @@ public class SkillTests
 	{
 		for (float t = 0f; t < seconds && !done(); t += 0.05f)
 			game.Execute(attack && Ahead(0.8f, 2.5f) ? "tap Canvas Controller/Button Attack" : "wait 0.05");
-		string enemies = "";
-		foreach (Transform e in ComponentCacher.Instance.StuffGenerater.aliveEnemy) enemies += " " + e.position.x + "/" + e.position.y + "/" + e.gameObject.activeSelf;
-		Assert.True(done(), "not done in " + seconds + " s; " + string.Join(",", states) + " x " + Player.transform.position.x + "," + Player.transform.position.y + " health " + Player.GetComponent<PlayerHealth>().CurrentHealth + " speed " + Player.currentSpeed + " " + State + " t " + Time.time + " en " + Player.enabled + " kills " + kills + enemies);
+		Assert.True(done(), string.Format("not done in {0} s; {1} at {2} with {3} health", seconds, string.Join(",", states), Player.transform.position, Player.GetComponent<PlayerHealth>().CurrentHealth));
 	}
 
 	static PlayerMovement Player
