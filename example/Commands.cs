@@ -51,6 +51,13 @@ public class Commands
 				case "answer":
 					AndroidDialog.AnswerPending(rest == "yes");
 					break;
+				case "notify":
+					// The player opens a notification from outside the game: the app loses focus, then regains it.
+					int split = rest.LastIndexOf(' ');
+					EngineHost.SetFocus(false);
+					PushService.OpenNotification(rest.Substring(0, split), int.Parse(rest.Substring(split + 1), CultureInfo.InvariantCulture));
+					EngineHost.SetFocus(true);
+					break;
 				case "wait":
 					EngineHost.RunFor(float.Parse(rest, CultureInfo.InvariantCulture));
 					return !EngineHost.QuitRequested;

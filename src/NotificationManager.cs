@@ -1,19 +1,14 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the reward that a push notification brings and sends tags to the push service. There is
-/// no push service here, so the pending reward and every tag sent are kept and written to the log.
+/// Keeps the reward that an opened push notification brings and sends tags to the push service.
 /// </summary>
 public class NotificationManager : MonoBehaviour
 {
 	public static NotificationManager Instance;
 
 	public NotificationRewardData notificationRewardData = new NotificationRewardData();
-
-	[SerializeField]
-	private List<string> listSentTag = new List<string>();
 
 	void Awake()
 	{
@@ -25,21 +20,19 @@ public class NotificationManager : MonoBehaviour
 		{
 			Instance = this;
 			DontDestroyOnLoad(this);
+			PushService.NotificationOpened += OnNotificationOpened;
 		}
 	}
 
-	void Start()
+	void OnNotificationOpened(string rewardKey, int rewardValue)
 	{
-		if (!string.IsNullOrEmpty(notificationRewardData.RewardKey))
-		{
-			Debug.Log(string.Format("Notification reward pending: {0} x{1}", notificationRewardData.RewardKey, notificationRewardData.RewardValue));
-		}
+		notificationRewardData.RewardKey = rewardKey;
+		notificationRewardData.RewardValue = rewardValue;
 	}
 
 	public void SendTag(string tag)
 	{
-		listSentTag.Add(tag);
-		Debug.Log("Notification tag sent: " + tag);
+		PushService.SendTag(tag);
 	}
 }
 

@@ -229,26 +229,17 @@ public class MenuTests
 	public void NotificationRewardShownAndPaidOnceOnClose()
 	{
 		Commands game = TestGame.Start();
-		NotificationRewardData reward = NotificationManager.Instance.notificationRewardData;
-		string[] keys = { "Gold", "Stamina", "Material Headstone" };
-		foreach (string key in keys)
-		{
-			reward.RewardKey = key;
-			reward.RewardValue = 3;
-			EngineHost.SetFocus(false);
-			EngineHost.SetFocus(true);
-			Assert.Contains("rewardValue: x3", Show(game, "Canvas Reward Notification"));
-			Assert.NotNull(GameObject.Find("Canvas Reward Notification/rewardIcon").GetComponent<UnityEngine.UI.Image>().sprite);
-			Run(game, "tap Canvas Reward Notification/Button Close", "tap Canvas Reward Notification/Button Close");
-		}
-		Assert.Equal(new int[] { 3, 13, 3 }, new int[] { Asset.Gold, Asset.Stamina, Asset.HeadstoneMaterial });
+		Run(game, "notify Gold 150");
+		Assert.Contains("rewardValue: x150", Show(game, "Canvas Reward Notification"));
+		Assert.NotNull(GameObject.Find("Canvas Reward Notification/rewardIcon").GetComponent<UnityEngine.UI.Image>().sprite);
+		Run(game, "tap Canvas Reward Notification/Button Close", "tap Canvas Reward Notification/Button Close", "notify Stamina 3", "tap Canvas Reward Notification/Button Close", "notify Material Headstone 3", "tap Canvas Reward Notification/Button Close");
+		Assert.Equal(new int[] { 150, 13, 3 }, new int[] { Asset.Gold, Asset.Stamina, Asset.HeadstoneMaterial });
 
 		BinaryDataManager.Instance.Pet1Data.Available = true;
-		reward.RewardKey = "Material Headstone";
-		reward.RewardValue = 3;
-		EngineHost.SetFocus(true);
-		Run(game, "tap Canvas Reward Notification/Button Close");
+		Run(game, "notify Material Headstone 3", "tap Canvas Reward Notification/Button Close", "notify Sale Off 1");
 		Assert.Equal(3, Asset.HeadstoneMaterial);
-		Assert.Equal(string.Empty, reward.RewardKey);
+		Assert.DoesNotContain("rewardValue", Show(game, "Canvas Reward Notification"));
+		game = Restart(game);
+		Assert.Equal(150, Asset.Gold);
 	}
 }

@@ -115,7 +115,7 @@ public class StoreTests
 		Assert.Equal("Invalid gift code.", gift.messageText.text);
 
 		Run(game, "type Gift Code/Panel/Input Code help me", "tap Gift Code/Panel/Button Send");
-		Assert.Contains("Notification tag sent: HELP ME", Output);
+		Assert.Contains("[Push] tag sent: HELP ME", Output);
 		Assert.Equal(gold + 5000, Asset.Gold);
 	}
 
