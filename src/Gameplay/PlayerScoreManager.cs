@@ -97,6 +97,15 @@ namespace Gameplay
 		 */
 		public void PlayerScoreStatistics()
 		{
+			// The run's distance reaches the quest before ResetPoint, whichever OnDestroy calls this first.
+			try
+			{
+				DailyQuestManager.Instance.ReportData(EDailyQuest.RUNAGAME, distanceRun);
+			}
+			catch
+			{
+				
+			}
 			if(GameplayConstructor.Instance.GameMode == GameMode.TRYCHARACTER)
 				return;
 			if(distanceRun > gameplayStatistics.DistanceRunAGame)
@@ -164,14 +173,6 @@ namespace Gameplay
 		{
 			BonusStuffGameplay.plusTheBonus -= PlusBonusCallback;
 			GameStateManager.gameStateChanged -= GameStateCallback;
-			try
-			{
-				DailyQuestManager.Instance.ReportData(EDailyQuest.RUNAGAME, distanceRun);
-			}
-			catch
-			{
-				
-			}
 			PlayerScoreStatistics();
 		}
 	}

@@ -95,6 +95,8 @@ namespace Gameplay
 			jump2State = new StickmanJump2State(this);
 			fallState = new StickmanFallState(this);
 			noneState = new StickmanNoneState(this);
+			// Updates and input are ignored until START sets the run state.
+			currentState = noneState;
 			dieState = new StickmanDieState(this);
 			runAttackState = new StickmanRunAttackState(this);
 			jumpAttackState = new StickmanJumpAttackState(this);
@@ -118,8 +120,6 @@ namespace Gameplay
 		
 		void Update()
 		{
-			// currentState is first assigned on START, so Update throws if it runs before that
-			// state change arrives.
 			currentState.Update();
 		}
 

@@ -130,7 +130,6 @@ namespace Gameplay
 			this.StopAllCoroutines ();
 
 			this.playerHealth.MakeCharacterCanBeHit (true);
-			this.gameStateManager.InvokeSpeedyEvent (1f, false);
 			ComponentCacher.Instance.PlayerBaseAttack.LockBaseAttack (false);
 
 			this.deActiveTornado.Invoke ();

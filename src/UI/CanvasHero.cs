@@ -686,8 +686,8 @@ namespace UI
             }
             buttonUnlock.SetActive(!available);
             buttonTry.SetActive(!available);
-            // Select is offered only when the shown hero differs from the one set to play.
-            buttonSelect.SetActive(currentShowedID != GameplayConstructor.Instance.HeroID);
+            // Select is offered only for an unlocked hero other than the one set to play.
+            buttonSelect.SetActive(available && currentShowedID != GameplayConstructor.Instance.HeroID);
         }
 
         void ShowCharacterUnlockStatus(int characterID)

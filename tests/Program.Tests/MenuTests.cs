@@ -71,6 +71,8 @@ public class MenuTests
 		Assert.Equal(500, Asset.Gold);
 		Assert.False(BinaryDataManager.Instance.Character5Data.Available);
 		Assert.Equal(2, Stats.CharacterUnlocked);
+		// A locked hero is not offered for play.
+		Assert.Null(GameObject.Find("Canvas Hero/Button Select"));
 
 		Run(game, "tap Canvas Hero/Hero 0", "tap Canvas Hero/Button Select");
 		Assert.Equal(0, GameplayConstructor.Instance.HeroID);

@@ -32,8 +32,10 @@ public class RunTests
 		GameplayItem.gotItem += (item, value) => { items.Add(item); healthBefore = Player == null ? 0 : Player.GetComponent<PlayerHealth>().CurrentHealth; };
 		EnemyController.enemyKilled += () => kills++;
 		EnemyAttacker.hitPlayer += damage => hits++;
+		game.Execute("swipe down");
 		WaitFor(() => states.Contains(GameState.START), 10f);
 		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+		Assert.DoesNotContain("Exception", TestGame.Output.ToString());
 	}
 
 	void WaitFor(Func<bool> done, float seconds)
@@ -330,6 +332,9 @@ public class RunTests
 
 		int totalDistance = BinaryDataManager.Instance.GameStatistics.TotalDistanceRun;
 		int distance = score.DistanceRun;
+		// The one-run distance quest in play (the quests come in turn as they are claimed).
+		while (Private<EDailyQuest>(DailyQuestManager.Instance, "currentDailyQuest") != EDailyQuest.RUNAGAME)
+			DailyQuestManager.Instance.NextToDailyQuest();
 		game.Execute("tap Canvas Controller/Button Pause");
 		game.Execute("tap Canvas Pause/Panel/Button Home");
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
@@ -337,6 +342,7 @@ public class RunTests
 		Assert.Null(UnityEngine.Object.FindObjectOfType<PlayerMovement>());
 		Assert.NotNull(GameObject.Find("Canvas Main Menu/Button Play"));
 		Assert.Equal(totalDistance + distance, BinaryDataManager.Instance.GameStatistics.TotalDistanceRun);
+		Assert.Equal(distance, DailyQuestManager.Instance.CurrentProgress);
 	}
 
 	static int Materials()
@@ -347,15 +353,14 @@ public class RunTests
 
 	/// <summary>
 	/// The daily quest's progress once the run is settled, for the quest in play (its first quest is
-	/// drawn at random): a run's distance (reported as the scene is torn down, where the statistics may
-	/// already have zeroed it), its kills, or nothing for the other quests.
+	/// drawn at random): a run's distance, its kills, or nothing for the other quests.
 	/// </summary>
 	int[] ExpectedQuest(EDailyQuest quest, int progress, int distance)
 	{
 		switch (quest)
 		{
 			case EDailyQuest.RUNAGAME:
-				return new int[] { Math.Max(progress, distance), progress };
+				return new int[] { Math.Max(progress, distance) };
 			case EDailyQuest.KILLAGAME:
 				return new int[] { Math.Max(progress, kills) };
 			case EDailyQuest.KILLADAY:

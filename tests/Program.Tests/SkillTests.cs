@@ -281,7 +281,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Hero0_TornadoCutShortByThePortal_FreesTheAttackAndTheSpeed()
+	public void Hero0_TornadoCutShortByThePortal_FreesTheAttackAndKeepsThePortalsDash()
 	{
 		StartRun(0, -1);
 		Use(3, "30");
@@ -292,7 +292,7 @@ public class SkillTests
 		Assert.False(Input.isSkillInUse);
 		Assert.True(CanBeHit);
 		Assert.True(Player.GetComponentInChildren<PlayerBaseAttack>().CheckForValidToAttack());
-		Assert.Equal(Player.runSpeed, Player.currentSpeed, 3);
+		Assert.Equal(Player.runSpeed * 1.5f, Player.currentSpeed, 3);
 	}
 
 	[Fact]
