@@ -84,11 +84,11 @@ public class Commands
 	}
 
 	/// <summary>
-	/// The object at the longest leading path of the words (all of them unless a value follows); tail gets the rest.
+	/// The object at the whole path, or, when a value may follow, at the longest leading path of the words; tail gets the rest.
 	/// </summary>
 	GameObject Find(string words, bool valueFollows, out string tail)
 	{
-		for (int end = valueFollows ? words.LastIndexOf(' ') : words.Length; end > 0; end = words.LastIndexOf(' ', end - 1))
+		for (int end = words.Length; end > 0; end = valueFollows ? words.LastIndexOf(' ', end - 1) : 0)
 		{
 			GameObject go = GameObject.Find(words.Substring(0, end));
 			if (go != null)

@@ -89,6 +89,7 @@ public static class MenuScene
 			GameObject slot = Go("Pet " + i, go);
 			VisualPetInfo info = new VisualPetInfo();
 			info.buttonSummon = Btn(slot, "Button Summon", () => pet.SummonAPet(id));
+			info.textSummonPrice = Label(info.buttonSummon, "Price");
 			info.buttonSelect = Btn(slot, "Button Select", () => pet.SelectMainPet(id));
 			info.buttonUpgrade = Btn(slot, "Button Upgrade", () => OpenPetDetail(pet, petDetail, id));
 			Btn(slot, "Button Detail", () => OpenPetDetail(pet, petDetail, id));

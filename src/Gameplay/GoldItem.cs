@@ -39,9 +39,9 @@ namespace Gameplay
         private IEnumerator DoAttractedCoroutine()
         {
             currentSpeed = originSpeed;
-            // Stops within 0.4 units of the target in the XY plane. Speed grows by 0.015 per
+            // Stops within 0.4 units of the point it aims at. Speed grows by 0.015 per
             // frame, so after 100 frames it is 1.5 above its start.
-            while (RangeToTarget() > 0.4f)
+            while (Vector3.Distance(trans.position, new Vector3(targetTrans.position.x, targetTrans.position.y + 0.5f, 0)) > 0.4f)
             {
                 // Aims half a unit above the target's pivot, on the z = 0 plane.
                 trans.position = Vector3.MoveTowards(trans.position,

@@ -270,12 +270,12 @@ public class GP_LeaderboardResult : GooglePlayResult
 }
 
 /// <summary>
-/// One player ("player"); each leaderboard keeps that player's best submitted score, for every time span and collection.
+/// One player ("player"); each leaderboard keeps that player's best submitted score, for every time span and collection,
+/// in persistentDataPath/Leaderboards.json, so it outlives a restart as Google Play's does.
 /// </summary>
 public class GooglePlayManager : Singleton<GooglePlayManager>
 {
     internal const string PlayerId = "player";
-    private static readonly Dictionary<string, GPLeaderBoard> boards = new Dictionary<string, GPLeaderBoard>();
     private static GooglePlayerTemplate localPlayer;
 
     public static event Action<GP_LeaderboardResult> ActionScoreSubmited;
@@ -293,23 +293,27 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         }
     }
 
-    private static GPLeaderBoard Board(string leaderboardId)
+    private static string BoardsFile
     {
-        GPLeaderBoard board;
-        if (!boards.TryGetValue(leaderboardId, out board))
-        {
-            board = new GPLeaderBoard();
-            boards.Add(leaderboardId, board);
-        }
-        return board;
+        get { return Path.Combine(Application.persistentDataPath, "Leaderboards.json"); }
+    }
+
+    /// <summary>The best score of each leaderboard, by its id.</summary>
+    private static Dictionary<string, long> Bests()
+    {
+        return File.Exists(BoardsFile) ? JsonSerializer.Deserialize<Dictionary<string, long>>(File.ReadAllText(BoardsFile)) : new Dictionary<string, long>();
     }
 
     public void SubmitScoreById(string leaderboardId, long score)
     {
-        GPLeaderBoard board = Board(leaderboardId);
-        if (board.best == null || score > board.best.LongScore)
-            board.best = new GPScore { PlayerId = PlayerId, Player = player, LongScore = score, Rank = 1 };
-        Debug.Log("[GooglePlay] Score " + score + " submitted to " + leaderboardId + ", best " + board.best.LongScore);
+        Dictionary<string, long> bests = Bests();
+        long best;
+        if (!bests.TryGetValue(leaderboardId, out best) || score > best)
+        {
+            bests[leaderboardId] = best = score;
+            File.WriteAllText(BoardsFile, JsonSerializer.Serialize(bests));
+        }
+        Debug.Log("[GooglePlay] Score " + score + " submitted to " + leaderboardId + ", best " + best);
         PluginRunner.Later(() =>
         {
             if (ActionScoreSubmited != null)
@@ -319,7 +323,6 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public void LoadTopScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
     {
-        Board(leaderboardId);
         PluginRunner.Later(() =>
         {
             if (ActionScoresListLoaded != null)
@@ -333,8 +336,11 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public GPLeaderBoard GetLeaderBoard(string leaderboardId)
     {
-        GPLeaderBoard board;
-        return boards.TryGetValue(leaderboardId, out board) ? board : null;
+        GPLeaderBoard board = new GPLeaderBoard();
+        long best;
+        if (Bests().TryGetValue(leaderboardId, out best))
+            board.best = new GPScore { PlayerId = PlayerId, Player = player, LongScore = best, Rank = 1 };
+        return board;
     }
 
     public GooglePlayerTemplate GetPlayerById(string playerId)
@@ -345,7 +351,7 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
     public void ShowLeaderBoardById(string leaderboardId)
     {
         GPLeaderBoard board = GetLeaderBoard(leaderboardId);
-        Debug.Log("[GooglePlay] Leaderboard " + leaderboardId + ": " + (board != null && board.best != null ? PlayerId + " " + board.best.LongScore : "no scores"));
+        Debug.Log("[GooglePlay] Leaderboard " + leaderboardId + ": " + (board.best != null ? PlayerId + " " + board.best.LongScore : "no scores"));
     }
 }
 

@@ -579,6 +579,9 @@ public class SkillTests
 		Assert.True(Active("Pref Pet 0(Clone)/Magnet Effect"));
 		Assert.Equal(BinaryDataManager.Instance.Character0Data.GoldBonus + 0.05f, MainCharacterData.Instance.GoldBonusFactor, 3);
 		Assert.Contains(MainCharacterData.Instance.listScoreSourceBonus, b => b.sourceName.EndsWith("Cat") && b.bonusFactor == 0.05f);
+		// The coins it pulls end their flight above it and are collected: none is left hovering there.
+		Run("wait 20");
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType(typeof(GoldItem)), c => Vector3.Distance(((GoldItem)c).transform.position, pet.position + Vector3.up * 0.5f) < 0.5f);
 
 		// Ghost: a heart more.
 		StartRun(0, 1);

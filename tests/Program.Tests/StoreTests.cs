@@ -154,6 +154,12 @@ public class StoreTests
 			Run(game, "tap Leaderboard/" + button, "wait 0.1");
 			Assert.True(board.topPlayer[0].gameObject.activeSelf);
 		}
+
+		// Kept by Google Play: a new start loads it with no new score.
+		game.Execute("quit");
+		game = TestGame.Start(false);
+		Run(game, "wait 0.2", "show Leaderboard");
+		Assert.Contains("Leaderboard/Top Player 1/playerScore: 987654", Output);
 	}
 
 	[Fact]
