@@ -119,52 +119,33 @@ public class BinaryDataManager : MonoBehaviour
 	public PetData Pet4Data { get { return petData[4]; } }
 	public PetData Pet5Data { get { return petData[5]; } }
 
+	/// <summary>The resource at path, loaded the first time it is asked for.</summary>
+	static T LoadOnce<T>(ref T loaded, string path) where T : Object
+	{
+		if (loaded == null)
+		{
+			loaded = Resources.Load<T>(path);
+			if (loaded == null)
+			{
+				Debug.LogError("Load resource failed!");
+			}
+		}
+		return loaded;
+	}
+
 	public ManualPowerUpData ManualPowerUpData
 	{
-		get
-		{
-			if (manualPowerUpData == null)
-			{
-				manualPowerUpData = Resources.Load<ManualPowerUpData>("Manual Game Data/Manual Power Up Data");
-				if (manualPowerUpData == null)
-				{
-					Debug.LogError("Load resource failed!");
-				}
-			}
-			return manualPowerUpData;
-		}
+		get { return LoadOnce(ref manualPowerUpData, "Manual Game Data/Manual Power Up Data"); }
 	}
 
 	public ManualDailyQuest ManualDailyQuest
 	{
-		get
-		{
-			if (manualDailyQuest == null)
-			{
-				manualDailyQuest = Resources.Load<ManualDailyQuest>("Manual Game Data/Manual Daily Quest");
-				if (manualDailyQuest == null)
-				{
-					Debug.LogError("Load resource failed!");
-				}
-			}
-			return manualDailyQuest;
-		}
+		get { return LoadOnce(ref manualDailyQuest, "Manual Game Data/Manual Daily Quest"); }
 	}
 
 	public ManualMainQuest ManualMainQuest
 	{
-		get
-		{
-			if (manualMainQuest == null)
-			{
-				manualMainQuest = Resources.Load<ManualMainQuest>("Manual Game Data/Manual Main Quest");
-				if (manualMainQuest == null)
-				{
-					Debug.LogError("Load resource failed!");
-				}
-			}
-			return manualMainQuest;
-		}
+		get { return LoadOnce(ref manualMainQuest, "Manual Game Data/Manual Main Quest"); }
 	}
 
 	/// <summary>

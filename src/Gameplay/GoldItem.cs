@@ -41,11 +41,10 @@ namespace Gameplay
             currentSpeed = originSpeed;
             // Stops within 0.4 units of the point it aims at. Speed grows by 0.015 per
             // frame, so after 100 frames it is 1.5 above its start.
-            while (Vector3.Distance(trans.position, new Vector3(targetTrans.position.x, targetTrans.position.y + 0.5f, 0)) > 0.4f)
+            while (Vector3.Distance(trans.position, AimPoint()) > 0.4f)
             {
-                // Aims half a unit above the target's pivot, on the z = 0 plane.
                 trans.position = Vector3.MoveTowards(trans.position,
-                                                     new Vector3(targetTrans.position.x, targetTrans.position.y + 0.5f, 0),
+                                                     AimPoint(),
                                                      currentSpeed * Time.deltaTime);
                 currentSpeed += 0.015f;
                 yield return null;
@@ -111,6 +110,14 @@ namespace Gameplay
             trans.position = Vector3.MoveTowards(trans.position,
                                                  new Vector3(targetTrans.position.x, targetTrans.position.y + 0.5f, 0),
                                                  originSpeed * Time.deltaTime);
+        }
+
+        /// <summary>
+        /// Half a unit above the target's pivot, on the z = 0 plane.
+        /// </summary>
+        private Vector3 AimPoint()
+        {
+            return new Vector3(targetTrans.position.x, targetTrans.position.y + 0.5f, 0);
         }
 
         private float RangeToTarget()
