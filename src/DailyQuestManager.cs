@@ -119,7 +119,16 @@ public class DailyQuestManager : MonoBehaviour
 		{
 			BinaryFormatter formatter = new BinaryFormatter();
 			FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
-			dailyQuestData = (DailyQuestData)formatter.Deserialize(file);
+			try
+			{
+				dailyQuestData = (DailyQuestData)formatter.Deserialize(file);
+			}
+			catch
+			{
+				// A corrupt file starts a new quest list, as a missing one does.
+				dailyQuestData = new DailyQuestData();
+				SelectDailyQuest();
+			}
 			file.Close();
 		}
 		else
@@ -214,7 +223,7 @@ public class DailyQuestManager : MonoBehaviour
         JSONNode json = JSON.Parse(getTime.text);
         if (json != null && json["status"].AsInt == 1)
         {
-            currentTime = currentTime.AddSeconds(json["current_time"].AsDouble).ToLocalTime();
+            currentTime = new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(json["current_time"].AsDouble).ToLocalTime();
         }
         else
         {
@@ -227,7 +236,7 @@ public class DailyQuestManager : MonoBehaviour
     {
         DateTime LastLog = BinaryDataManager.Instance.GameStatistics.LastLogin;
         DateTime LastLogin = new DateTime(LastLog.Year, LastLog.Month, LastLog.Day, 21, 0, 0, System.DateTimeKind.Utc);
-        if (LastLogin.Date.AddDays(1) < currentTime)
+        if (LastLogin.AddDays(1) < currentTime.ToUniversalTime())
         {
             SelectDailyQuest();
             BinaryDataManager.Instance.GameStatistics.LastLogin = currentTime;

@@ -130,6 +130,15 @@ public class GameDataRestore : MonoBehaviour {
     public void SaveGameDataOnCloud() {
         StartCoroutine(MakeScreenshotAndSaveGameData());
     }
+
+    private void OnDestroy() {
+        GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
+        GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
+        GooglePlayConnection.ActionConnectionResultReceived -= OnConnectionResult;
+        GooglePlaySavedGamesManager.ActionNewGameSaveRequest -= ActionNewGameSaveRequest;
+        GooglePlaySavedGamesManager.ActionGameSaveLoaded -= ActionGameSaveLoaded;
+        GooglePlaySavedGamesManager.ActionConflict -= ActionConflict;
+    }
 }
 
 /// <summary>

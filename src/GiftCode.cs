@@ -60,10 +60,10 @@ public class GiftCode : MonoBehaviour
 			try
 			{
 				NotificationManager.Instance.SendTag(finalText);
+				AndroidToast.ShowToastNotification("Send request succeeded!");
+				inputField.text										= string.Empty;
 			}
 			catch{}
-			AndroidToast.ShowToastNotification("Send request succeeded!");
-			inputField.text										= string.Empty;
 		}
 		else
 		{
@@ -100,14 +100,14 @@ public class GiftCode : MonoBehaviour
 
 	private void OnRequestFinished(HTTPRequest request, HTTPResponse response)
 	{
-		ReadJSonData (response.DataAsText.ToString ());
+		ReadJSonData (response != null ? response.DataAsText : null);
 		requestFinished	= true;
 	}
 
 	private void ReadJSonData(string jsondata)
 	{
 		JSONNode node		= JSON.Parse (jsondata);
-		int statusCode		= node ["status"].AsInt;
+		int statusCode		= node != null ? node ["status"].AsInt : 0;
 		switch(statusCode)
 		{
 		case 1:
@@ -116,6 +116,7 @@ public class GiftCode : MonoBehaviour
 			break;
 
 		case 0:
+		default:
 			message = SoundManager.Instance.GetString ("Gift code fail");
 			break;
 		}

@@ -52,6 +52,7 @@ public class LeaderboardMannager : MonoBehaviour
     }
     public void LoadScore()
     {
+        HidePreLoader();
         coroutineShowPreloader = CoroutineShowPreloader("Score loading", "please wait...");
         StartCoroutine(coroutineShowPreloader);
         // Uses whatever time span and collection the last filter call left behind.
@@ -59,6 +60,7 @@ public class LeaderboardMannager : MonoBehaviour
     }
     public void LoadScoreDaily()
     {
+        HidePreLoader();
         coroutineShowPreloader = CoroutineShowPreloader("Score loading", "please wait...");
         StartCoroutine(coroutineShowPreloader);
         displayTime = GPBoardTimeSpan.DAILY;
@@ -69,6 +71,7 @@ public class LeaderboardMannager : MonoBehaviour
     }
     public void LoadScoreAllTime()
     {
+        HidePreLoader();
         coroutineShowPreloader = CoroutineShowPreloader("Score loading", "please wait...");
         StartCoroutine(coroutineShowPreloader);
         displayTime = GPBoardTimeSpan.ALL_TIME;
@@ -77,6 +80,7 @@ public class LeaderboardMannager : MonoBehaviour
     }
     public void LoadScoreFriends()
     {
+        HidePreLoader();
         coroutineShowPreloader = CoroutineShowPreloader("Score loading", "please wait...");
         StartCoroutine(coroutineShowPreloader);
         displayTime = GPBoardTimeSpan.ALL_TIME;
@@ -116,7 +120,8 @@ public class LeaderboardMannager : MonoBehaviour
         // The current player's row always shows a localised label in place of the account name.
         currentPlayer.playerName.text = SoundManager.Instance.GetString("Me word");
         currentPlayer.playerScore.text = score;
-        currentPlayer.playerAvatar.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
+        if (icon != null)
+            currentPlayer.playerAvatar.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
         currentPlayer.playerAvatar.rectTransform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
     }
     void SubmitScore(long score)
@@ -134,6 +139,7 @@ public class LeaderboardMannager : MonoBehaviour
         // selected.
         Singleton<GooglePlayManager>.Instance.LoadTopScores(LEADERBOARD_ID, GPBoardTimeSpan.ALL_TIME, GPCollectionType.Public, 5);
         SoundManager.Instance.connectState = GPConnectionState.STATE_CONNECTED;
+        SubmitScore(BinaryDataManager.Instance.GameStatistics.TheLastScore);
     }
 
     void OnConnectionResult(GooglePlayConnectionResult result)
@@ -197,13 +203,12 @@ public class LeaderboardMannager : MonoBehaviour
         GooglePlayManager.ActionScoresListLoaded -= ActionScoreRequestReceived;
     }
     /// <summary>
-    /// Fallback that hides the native preloader after 5 seconds if no scores arrive. The title and
-    /// message are not used.
+    /// Shows the native preloader, with a fallback that hides it after 5 seconds if no scores
+    /// arrive. The callers stop any previous fallback before this one starts.
     /// </summary>
     IEnumerator CoroutineShowPreloader(string title, string message)
     {
-        // Stops any previous fallback before this one starts its wait.
-        HidePreLoader();
+        AndroidNativeUtility.ShowPreloader(title, message);
         yield return new WaitForSeconds(5.0f);
         AndroidNativeUtility.HidePreloader();
     }

@@ -224,12 +224,13 @@ public class ScriptablePoolCreater : MonoBehaviour
     private void GenerateJavelinObject()
     {
         GameObject javelin = null;
-        // Unlike the other stores there is no emptiness check, so every Awake adds 5 more
-        // javelins.
-        for (int i = 0; i < 5; i++)
+        if (javelinStore.listCloneTransform.Count == 0)
         {
-            javelin = Instantiate(pfJavelin);
-            javelinStore.listCloneTransform.Add(javelin.transform);
+            for (int i = 0; i < 5; i++)
+            {
+                javelin = Instantiate(pfJavelin);
+                javelinStore.listCloneTransform.Add(javelin.transform);
+            }
         }
 
         for (int i = 0; i < javelinStore.listCloneTransform.Count; i++)

@@ -140,6 +140,8 @@ public class SoundManager : MonoBehaviour
                 // Volume is reset because a DOFade from an earlier scene may have left it lowered.
                 listMenuMusic[currentMenuMusicIndex].volume = 1;
                 listMenuMusic[currentMenuMusicIndex].Play();
+                if (menuMusicCoroutine != null)
+                    StopCoroutine(menuMusicCoroutine);
                 // The iterator is kept so it can be stopped later; StopCoroutine needs this same
                 // instance.
                 menuMusicCoroutine = CheckForEndMenuMusic();
@@ -156,6 +158,8 @@ public class SoundManager : MonoBehaviour
                 currentGameplayMusicIndex = (currentGameplayMusicIndex + 1) % listGameplayMusic.Count;
                 listGameplayMusic[currentGameplayMusicIndex].volume = 1;
                 listGameplayMusic[currentGameplayMusicIndex].Play();
+                if (gameplayMusicCoroutine != null)
+                    StopCoroutine(gameplayMusicCoroutine);
                 gameplayMusicCoroutine = CheckForEndGameplayMusic();
                 StartCoroutine(gameplayMusicCoroutine);
                 break;

@@ -403,7 +403,7 @@ namespace UI
         }
 
         /// <summary>
-        /// count is signed, so a negative value spends. The price label is refreshed afterwards.
+        /// count is signed, so a negative value spends. The price and count labels are refreshed afterwards.
         /// </summary>
         private void ModifyMaterialData(int petID, int count)
         {
@@ -438,6 +438,7 @@ namespace UI
             }
             
             PresentMaterialAsset(petID);
+            PresentMaterialValue();
         }
 
         /// <summary>

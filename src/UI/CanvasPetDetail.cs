@@ -121,7 +121,7 @@ namespace UI
 			GetPetData (currentPetID).Available = true;
 			BinaryDataManager.Instance.GameStatistics.PetUnlocked++;
 			StartCoroutine (canvasQuest.UpdateSpecificQuestStatus (EMainQuest.UNLOCKPET));
-			StartCoroutine (EffectSummon ());
+			StartCoroutine (EffectSummon (currentPetID));
 			buttonSummon.SetActive (false);
 			buttonUpgrade.SetActive (true);
 			// The summon button hides and the upgrade button shows here, and the upgrade price
@@ -147,10 +147,10 @@ namespace UI
 		/// The graphic stays black until 0.5 s into the effect, then turns white to reveal the
 		/// unlocked pet.
 		/// </summary>
-		private IEnumerator EffectSummon() {
+		private IEnumerator EffectSummon(int petID) {
 			effectUpgrade.Play ();
 			yield return new WaitForSeconds (0.5f);
-			listPetGraphic [currentPetID].color = Color.white;
+			listPetGraphic [petID].color = Color.white;
 		}
 		
 		/// <summary>
@@ -457,6 +457,7 @@ namespace UI
 				break;
 			}
 			PresentMaterialAsset ();
+			canvasPet.PresentMaterialValue ();
 		}
 		
 		/// <summary>

@@ -117,6 +117,13 @@ public class StoreTests
 		Run(game, "type Gift Code/Panel/Input Code help me", "tap Gift Code/Panel/Button Send");
 		Assert.Contains("[Push] tag sent: HELP ME", Output);
 		Assert.Equal(gold + 5000, Asset.Gold);
+
+		// No answer (nothing listens there): the failure is shown.
+		typeof(GiftCode).GetField("urlAPI", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gift, "http://127.0.0.1:1/v1/giftcode");
+		Run(game, "tap Gift Code/Panel/Button Clear", "type Gift Code/Panel/Input Code welcome5000", "tap Gift Code/Panel/Button Send");
+		AwaitMessage(game, gift);
+		Assert.Equal("Invalid gift code.", gift.messageText.text);
+		Assert.Equal(gold + 5000, Asset.Gold);
 	}
 
 	/// <summary>
@@ -155,10 +162,12 @@ public class StoreTests
 			Assert.True(board.topPlayer[0].gameObject.activeSelf);
 		}
 
-		// Kept by Google Play: a new start loads it with no new score.
+		// Kept by Google Play: a new start, connecting first, submits the lower last score and loads the best.
+		BinaryDataManager.Instance.GameStatistics.TheLastScore = 5;
 		game.Execute("quit");
 		game = TestGame.Start(false);
 		Run(game, "wait 0.2", "show Leaderboard");
+		Assert.Contains("[GooglePlay] Score 5 submitted", Output);
 		Assert.Contains("Leaderboard/Top Player 1/playerScore: 987654", Output);
 	}
 
