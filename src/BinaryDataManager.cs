@@ -240,7 +240,16 @@ public class BinaryDataManager : MonoBehaviour
 		}
 		BinaryFormatter formatter = new BinaryFormatter();
 		FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
-		object data = formatter.Deserialize(file);
+		object data;
+		try
+		{
+			data = formatter.Deserialize(file);
+		}
+		catch
+		{
+			// A corrupt file reads as a missing one.
+			data = null;
+		}
 		file.Close();
 		return data;
 	}
