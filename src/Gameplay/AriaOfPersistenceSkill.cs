@@ -71,6 +71,7 @@ namespace Gameplay
 
             // The strike loop never ends by itself, so stopping it here is what ends the strikes.
             StopCoroutine (dynamicAttackCoroutine);
+            dynamicWeapon.gameObject.SetActive (false);
             sfxMusicShield.Stop ();
         }
 
@@ -102,6 +103,7 @@ namespace Gameplay
             playerInput.IsSkillInUse (false, skillNumber);
             sfxMusicShield.Stop ();
             shieldEffect.SetActive (false);
+            dynamicWeapon.gameObject.SetActive (false);
         }
 
         protected override void SilentShoutCallback (float duration)
@@ -114,6 +116,8 @@ namespace Gameplay
             shieldEffect.SetActive (false);
             playerInput.IsSkillInUse (false, skillNumber);
             playerHealth.MakeCharacterCanBeHit (true);
+            StopCoroutine (dynamicAttackCoroutine);
+            dynamicWeapon.gameObject.SetActive (false);
 
             sfxMusicShield.Stop ();
         }

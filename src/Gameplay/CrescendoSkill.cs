@@ -31,6 +31,7 @@ namespace Gameplay
         int flyClip = Animator.StringToHash ("Play Fly");
         int runClip = Animator.StringToHash ("Run");
         bool isAbleToSwipe = true;
+        Tweener flyTweener;
 
         [SerializeField] AudioSource sfxGuitarMusic;
 
@@ -85,7 +86,7 @@ namespace Gameplay
             rigid2D.isKinematic = true;
             // The weapon, the swipe hint and the music start only after the 1 s rise to y 0
             // completes.
-            playerTrans.DOMoveY (0f, 1f).OnComplete (() => {
+            flyTweener = playerTrans.DOMoveY (0f, 1f).OnComplete (() => {
                 weapon.gameObject.SetActive (true);
                 StartCoroutine (DoSwipeDemoCoroutine ());
 
@@ -159,6 +160,9 @@ namespace Gameplay
         {
             base.SuddenInterruptSkill ();
             playerInput.IsSkillInUse (false, skillNumber);
+            // The trail shows only while the hero flies; a flight cut short lands him as its end does.
+            if (trail.gameObject.activeSelf)
+                stickmanController.EndFlyState ();
             DeactivateSkillComponent ();
             sfxGuitarMusic.Stop ();
         }
@@ -173,6 +177,7 @@ namespace Gameplay
             playerHealth.MakeCharacterCanBeHit (true);
             sfxGuitarMusic.Stop ();
             DeactivateSkillComponent ();
+            stickmanController.EndFlyState ();
         }
 
         public void MakeAriaWave ()
@@ -227,13 +232,14 @@ namespace Gameplay
 
         void DeactivateSkillComponent ()
         {
-            // Only the colliders are hidden here; the coroutines moving them are stopped by the
-            // caller.
+            // The colliders are hidden here; the coroutines moving them are stopped by the
+            // caller. A rise still running is killed so its end starts nothing.
+            flyTweener.Kill ();
             for (int i = 0; i < colliderWave.Count; i++)
                 colliderWave[i].gameObject.SetActive (false);
 
             weapon.gameObject.SetActive (false);
-            trail.gameObject.SetActive (false);
+            UnsubscribeSwipeEvent ();
         }
 
         #region Swipe

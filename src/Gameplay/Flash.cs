@@ -69,9 +69,6 @@ namespace Gameplay
 				break;
 			case GameState.FINISHBOSS:
 				this.SuddenInterruptSkill ();
-				this.meshRenderer.enabled = true;
-				this.box2D.enabled = true;
-				this.boxWeapon.SetActive (false);
 				break;
 			default:
 				break;
@@ -152,9 +149,13 @@ namespace Gameplay
 			base.SuddenInterruptSkill ();
 
 			playerInput.IsSkillInUse (false, this.skillNumber);
-			// Stopping the Surf coroutine midway leaves the mesh and hitbox off. Only FINISHBOSS
-			// restores them, in GameStateCallback.
+			// Stopping the Surf coroutine midway skips its end, so what the dash changed is
+			// restored here.
 			this.StopAllCoroutines ();
+			this.meshRenderer.enabled = true;
+			this.rigid2D.isKinematic = false;
+			this.box2D.enabled = true;
+			this.boxWeapon.SetActive (false);
 
 			this.CurrentStack = this.maxStack;
 		}

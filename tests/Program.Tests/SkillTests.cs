@@ -587,4 +587,33 @@ public class SkillTests
 		StartRun(0, 1);
 		Assert.Equal(5, Player.GetComponent<PlayerHealth>().CurrentHealth);
 	}
+
+	[Fact]
+	public void SkillsCutShortByThePortal_LeaveNoWeaponOnAndTheHeroWhole()
+	{
+		// Flash: the portal comes in the middle of a dash; the hero shows again, falls and the dash's blow is off.
+		StartRun(1, -1);
+		Run("tap Canvas Controller/Button Skill 3");
+		ComponentCacher.Instance.GameStateManager.InvokeGameStateEvent(GameState.COMEINPORTAL);
+		Run("wait 0.3");
+		Assert.True(Player.transform.Find("Model").GetComponent<MeshRenderer>().enabled);
+		Assert.False(Player.GetComponent<Rigidbody2D>().isKinematic);
+		Assert.False(Active("Flash Weapon"));
+
+		// Crescendo: the portal comes while the hero rises; nothing of the flight starts after it.
+		StartRun(3, -1);
+		Use(2, "20");
+		Run("wait 0.5");
+		ComponentCacher.Instance.GameStateManager.InvokeGameStateEvent(GameState.COMEINPORTAL);
+		Run("wait 1");
+		Assert.False(Active("Aria Aura") || Active("Demo Hand"));
+		Assert.False(GameObject.Find("Skill 2/SFX Guitar").GetComponent<AudioSource>().isPlaying);
+		WaitFor(() => State is StickmanRunState, 3f);
+
+		// Aria of Persistence: the portal comes while the ring strikes; it strikes no more.
+		Use(3, "30");
+		ComponentCacher.Instance.GameStateManager.InvokeGameStateEvent(GameState.COMEINPORTAL);
+		Run("wait 1");
+		Assert.False(Active("Aria Ring"));
+	}
 }
