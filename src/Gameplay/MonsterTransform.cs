@@ -164,15 +164,14 @@ namespace Gameplay
             base.SuddenInterruptSkill();
             StopAllCoroutines();
 
-            // Only reverts models if the monster is showing; during the first 0.5 seconds the hero
-            // model is still active but hittability stays off.
+            // The animator and hittability change before the 0.5 second delay, so they are
+            // restored even when the coroutine is cut short; the models only if the monster shows.
+            playerMovement.GetAnimatorComponent(characterModel);
+            playerHealth.MakeCharacterCanBeHit(true);
             if (animMonster.gameObject.activeSelf)
             {
-                playerMovement.GetAnimatorComponent(characterModel);
-
                 SetCharacterModelActivitive(true);
                 SetMonsterModelActivitive(false);
-                playerHealth.MakeCharacterCanBeHit(true);
             }
         }
 

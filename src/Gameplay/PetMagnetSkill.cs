@@ -21,6 +21,9 @@ namespace Gameplay
         void OnDestroy()
         {
             PlayerGoldManager.magnetAbility -= PlayerMagnetCallback; 
+            // A pet destroyed while it holds the magnet releases it, or no one could take it again.
+            if (PlayerGoldManager.targetTrans == transform)
+                PlayerGoldManager.InvokeMagetAbility(null);
         }
         /// <summary>
         /// A null target means the ability was released, so the timer restarts. Another owner
