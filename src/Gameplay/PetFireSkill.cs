@@ -41,6 +41,7 @@ namespace Gameplay
                 case GameState.LOSE:
                 case GameState.COMEINPORTAL:
                     StopAllCoroutines();
+                    fireBullet.gameObject.SetActive(false);
                     break;
             }
         }

@@ -96,9 +96,10 @@ namespace Gameplay
 		private IEnumerator InvokeTheShadow()
 		{
 			for (int i = 0; i < this.stuffGenerator.aliveEnemy.Count; i++) {
-				// Enemies behind the character also pass this test. If aliveEnemy changes during
-				// the yields, the index loop may skip or repeat an enemy.
-				if (this.stuffGenerator.aliveEnemy [i].position.x < this.characterTrans.position.x + 9f) {
+				// Only enemies up to 9 units ahead of the character qualify. If aliveEnemy changes
+				// during the yields, the index loop may skip or repeat an enemy.
+				if (this.stuffGenerator.aliveEnemy [i].position.x < this.characterTrans.position.x + 9f
+					&& this.stuffGenerator.aliveEnemy [i].position.x > this.characterTrans.position.x) {
 					for (int j = 0; j < this.shadowList.Count; j++) {
 						if (!this.shadowList[j].gameObject.activeInHierarchy) {
 							this.shadowList [j].ShadowAttack (this.stuffGenerator.aliveEnemy [i]);
