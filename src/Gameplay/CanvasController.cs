@@ -103,15 +103,16 @@ namespace Gameplay
 					}
 					break;
 				case GameState.FINISHBOSS:
-					// These boss and stage states set triggers without updating isShowing, so a
-					// later START or REBORN can skip showing when the flag is still true.
 					anim.SetTrigger(hideCanvasClip);
+					isShowing = false;
 					break;
 				case GameState.BOSSEXPLOSE:
 					anim.SetTrigger(showCanvasClip);
+					isShowing = true;
 					break;
 				case GameState.CLEARSTAGE:
 					anim.SetTrigger(hideCanvasClip);
+					isShowing = false;
 					break;
 				case GameState.COMEINPORTAL:
 					onComeInPortal.Invoke ();

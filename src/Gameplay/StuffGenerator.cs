@@ -126,7 +126,9 @@ namespace Gameplay
             while (playerTrans == null)
             {
                 yield return new WaitForSeconds(1f);
-                playerTrans = FindObjectOfType<PlayerMovement>().trans;
+                PlayerMovement player = FindObjectOfType<PlayerMovement>();
+                if (player != null)
+                    playerTrans = player.trans;
                 if (doneGenerateClone != null)
                 {
                     doneGenerateClone("High Ground");
