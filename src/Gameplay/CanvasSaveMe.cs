@@ -106,7 +106,7 @@ namespace Gameplay
             SoundManager.Instance.MakeSFXUISound(SFXSoundList.CLAIMBUTTON);
             AnalyticsManager.Instance.OnClickGameplayAnalytics("Video Save Me");
             // The countdown is paused while the ad plays so the screen cannot time out underneath
-            // it; a failed ad restarts it from the full countdownTime.
+            // it; a skipped or failed ad restarts it from the full countdownTime.
             StopCoroutine(coroutineCountdown);
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowResult;
@@ -123,7 +123,10 @@ namespace Gameplay
                     HideCanvasToReborn();
                     break;
                 case UnityEngine.Advertisements.ShowResult.Skipped:
-                    // A skipped ad neither revives nor restarts the countdown.
+                    // A skipped ad does not revive; the countdown starts again, as after a
+                    // failed ad.
+                    coroutineCountdown = SaveMeCountDown(countDownTime);
+                    StartCoroutine(coroutineCountdown);
                     break;
                 case UnityEngine.Advertisements.ShowResult.Failed:
                     AndroidToast.ShowToastNotification("Cannot Show Video!");

@@ -34,10 +34,11 @@ namespace Gameplay
             // Example: bar 200 wide, 10 grounds gives 190 world units, factor about 1.05; 95 units
             // travelled puts the marker at 100.
             anchorePosionX = stageLengthFactor * (playerTrans.position.x - rStartWaypoint);
-            // Once past the bar's width the marker stops and stays stopped until SWITCHSTAGE
-            // clears the flag.
+            // Once past the bar's width the marker stops at its end and stays stopped until
+            // SWITCHSTAGE clears the flag.
             if(anchorePosionX > miniRoadLength)
             {
+                anchorePosionX = miniRoadLength;
                 enabled = false;
                 finishedStage = true;
             }

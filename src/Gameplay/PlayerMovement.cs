@@ -127,6 +127,7 @@ namespace Gameplay
 			Time.fixedDeltaTime *= Time.timeScale;
 			yield return new WaitForSeconds (0.2f);
 			Time.timeScale = 1.0f;
+			Time.fixedDeltaTime	= 0.03f;
 		}
 
 		public void GenerateRunFx()

@@ -20,6 +20,11 @@ namespace Gameplay
 			GameStateManager.gameStateChanged += GameStateChangedCallback;
 		}
 
+		void OnDestroy()
+		{
+			GameStateManager.gameStateChanged -= GameStateChangedCallback;
+		}
+
 		private void GetPetComponent()
 		{
 			pet	= (GameObject)Instantiate(Resources.Load(string.Format("Prefabs/Pets/Pref Pet {0}", GameplayConstructor.Instance.PetID)) as GameObject);
@@ -35,9 +40,9 @@ namespace Gameplay
 					pet.SetActive (true);
 					pet.GetComponent<CompanionController>().SetPositionOnAwake ();
 				}
-				catch
+				catch (Exception e)
 				{
-					
+					Debug.LogError(e);
 				}
 				GameStateManager.gameStateChanged -= GameStateChangedCallback;
 				Destroy(this);

@@ -44,8 +44,10 @@ namespace Gameplay {
 		}
 
 		public void ThrowSpear () {
-			// Disabled first so a spear still in flight is reset before being relaunched.
+			// Disabled and its flight stopped first so a spear still in flight is reset before
+			// being relaunched.
 			transSpear.gameObject.SetActive (false);
+			StopAllCoroutines ();
 
 			transSpear.position = throwPos.position;
 			// Aims 0.6 units left of the player, on the ground line.

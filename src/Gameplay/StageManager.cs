@@ -268,11 +268,10 @@ namespace Gameplay
                     {
                         currentJavelin++;
                     }
-
-                    // During the boss, reaching the last trigger rewinds both counters so the
-                    // javelin pattern loops.
-                    if (hasBoss && currentJavelin == totalJavelinInSubStage - 1)
+                    else if (hasBoss)
                     {
+                        // During the boss, firing the last trigger rewinds both counters so the
+                        // javelin pattern loops.
                         //FIX bug neu qua het 5 javelin trap ma chua toi sub stage tiep theo
                         currentJavelin = 0;
                         groundPassedInCurrentSubStage = 0;

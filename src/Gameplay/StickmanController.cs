@@ -439,7 +439,7 @@ namespace Gameplay
 				}
 				else if (jumped1 && !jumped2) // == Jump 2
 				{
-					anim.SetTrigger(jump1Clip);
+					anim.SetTrigger(jump2Clip);
 					rigid2D.velocity = Vector2.zero;
 					rigid2D.AddForce(playerMovement.jumpForce);
 					jumped2 = true;
