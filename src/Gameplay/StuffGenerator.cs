@@ -670,8 +670,10 @@ namespace Gameplay
             for (var i = 0; i < nSwordTrapOnAGround; i++)
             {
                 PopSwordTrapFromPool();
+                // Spaced like the ground enemies, one step further on, so the last trap stays at
+                // most 7.5 past the centre, on the section's own ground.
                 poppedSwordTrap.position = new Vector3(
-                    groundPosisionX - 7.5f + 15 / (nSwordTrapOnAGround + 1) * (i + 3) +
+                    groundPosisionX - 7.5f + 15 / (nSwordTrapOnAGround + 1) * (i + 2) +
                     Random.Range(-0.5f, 0.5f), -2.9f, 0);
                 // Resets the flip a clone may carry from an earlier high-ground placement.
                 poppedSwordTrap.localScale = Vector3.one;

@@ -345,6 +345,28 @@ public class RunTests
 		Assert.Equal(distance, DailyQuestManager.Instance.CurrentProgress);
 	}
 
+	[Fact]
+	public void SwordTraps_OnTheRoad_StandOnTheGroundOfTheirSection()
+	{
+		StartRun(3);
+		// Each trap ahead on the road stands on one of the ground pieces (19 wide) laid so far:
+		// none is put past the end of its section.
+		int seen = 0;
+		for (float t = 0f; t < 40f && !states.Contains(GameState.LOSE); t += 0.05f)
+		{
+			PlayStep();
+			float x = Player.transform.position.x;
+			foreach (Transform trap in GameplayPrefabs.SwordTrapStore.listCloneTransform)
+			{
+				if (!trap.gameObject.activeSelf || trap.localScale.y < 0f || trap.position.x < x)
+					continue;
+				seen++;
+				Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Ground)), g => Math.Abs(((Ground)g).transform.position.x - trap.position.x) <= 9.5f);
+			}
+		}
+		Assert.True(seen > 0, "no trap on the road");
+	}
+
 	static int Materials()
 	{
 		PlayerInGameAsset asset = BinaryDataManager.Instance.PlayerInGameAsset;

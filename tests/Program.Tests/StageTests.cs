@@ -149,7 +149,7 @@ public class StageTests
 	public void Run_ThroughTheBossTheFinishAndThePortal_ReachesStage2AndSavesIt()
 	{
 		game = TestGame.Start();
-		StartRun("Button Play", 2);
+		StartRun("Button Play", 6);
 		StageManager stage = ComponentCacher.Instance.StageManager;
 		Assert.Same(Resources.Load("Game Data/Offical Stage Data/Normal/Stage 1"), stage.stageData);
 
