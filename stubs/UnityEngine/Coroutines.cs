@@ -117,7 +117,11 @@ namespace UnityEngine
 
 		public override bool keepWaiting
 		{
-			get { return !isDone; }
+			get
+			{
+				Finish();
+				return false;
+			}
 		}
 
 		public string text

@@ -39,6 +39,8 @@ public static class TestGame
 		Output = new StringWriter();
 		Commands commands = new Commands(Output);
 		Game.Register();
+		// The start draws at random too (the music, the daily quests): from one seed, so a run repeats.
+		UnityEngine.Random.InitState(0);
 		Game.Start();
 		return commands;
 	}
