@@ -110,11 +110,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone
-		{
-			get { return task.IsCompleted; }
-		}
-
 		public override bool keepWaiting
 		{
 			get
