@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Core;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,8 +39,6 @@ namespace Gameplay
         public StickmanController stickmanController;
         
         protected DurationSkillManager durationSkillManager;
-
-        private static DOGetter<float> my;
 
         protected virtual void Awake()
         {
