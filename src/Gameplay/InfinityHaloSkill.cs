@@ -18,7 +18,7 @@ namespace Gameplay {
         [Header("Override Attack Cooldown")]
         private float overrideBaseAttackCooldown = .2f;
 
-        private float fallBladeDurationLeft;
+        private float haloDurationLeft;
 
         [SerializeField]
         private Transform haloEffect;
@@ -84,10 +84,10 @@ namespace Gameplay {
             haloEffect.position = new Vector3(playerPos.x + 2f, playerPos.y + 1, 0);
             haloEffect.gameObject.SetActive(true);
 
-            fallBladeDurationLeft = duration;
+            haloDurationLeft = duration;
             // Runs about duration / delayFire times; for example, a duration of 5 and a delay of
             // 0.5 give 10 shots. A delayFire of zero or less never ends the loop.
-            while (fallBladeDurationLeft > 0) {
+            while (haloDurationLeft > 0) {
                 for (int i = 0; i < lightBulletPool.Count; i++) {
                     if (!lightBulletPool[i].gameObject.activeSelf) {
                         Vector3 firePos = new Vector3(haloEffect.position.x, haloEffect.position.y + Random.Range(-offsetFire, offsetFire), 0);
@@ -107,7 +107,7 @@ namespace Gameplay {
                 yield return new WaitForSeconds(delayFire);
                 // If SilentShoutCallback sets the counter to 0 during the wait, the loop ends
                 // after this wait and the halo is hidden.
-                fallBladeDurationLeft -= delayFire;
+                haloDurationLeft -= delayFire;
             }
             haloEffect.gameObject.SetActive(false);
         }
@@ -168,7 +168,7 @@ namespace Gameplay {
             }
             durationSkillManager.KillCharacterDurationSkill();
             playerInput.IsSkillInUse(false, skillNumber);
-            fallBladeDurationLeft = 0;
+            haloDurationLeft = 0;
             ComponentCacher.Instance.PlayerBaseAttack.GetSkillData();
         }
     }

@@ -27,7 +27,7 @@ namespace Gameplay
         private List<ParticleSystem> listFxGround;
         [SerializeField]
         private List<GameObject> listFxGround2;
-        private float fallBladeDurationLeft;
+        private float meteorDurationLeft;
         [SerializeField]
         private List<AudioSource> listExplosionSound;
         [SerializeField]
@@ -85,11 +85,11 @@ namespace Gameplay
         private IEnumerator DoFallMeteorCoroutine() {
             durationSkillManager.MakeDurationEffect(EGameplayItem.CHARACTERSKILL, skillSprite, duration, DeactiveSkill);
             ShowCooldownUI();
-            fallBladeDurationLeft = duration;
+            meteorDurationLeft = duration;
             float delay = 0f;
             // Each pass launches at most one inactive meteor; if the whole pool is in flight, that
             // tick spawns nothing but still uses up time.
-            while (fallBladeDurationLeft > 0) {
+            while (meteorDurationLeft > 0) {
                 for (int i = 0; i < listMeteor.Count; i++) {
                     if (!listMeteor[i].gameObject.activeSelf) {
                         StickmanController.BladeNumber = Random.Range(3, 5);
@@ -102,7 +102,7 @@ namespace Gameplay
                 yield return new WaitForSeconds(delay);
                 // Remaining time drops by the random delay. With delays of 0.1 to 0.3 s and a
                 // duration of 3 s, that gives about 10 to 30 ticks.
-                fallBladeDurationLeft -= delay;
+                meteorDurationLeft -= delay;
             }
         }
 
@@ -246,7 +246,7 @@ namespace Gameplay
             playerInput.IsSkillInUse(false, skillNumber);
             // Setting the remaining time to zero ends the spawn loop after its current wait,
             // rather than stopping it immediately.
-            fallBladeDurationLeft = 0f;
+            meteorDurationLeft = 0f;
         }
     }
 }
