@@ -44,9 +44,9 @@ namespace Gameplay
             // The trail is detached from the player, so only On_Swipe sets its world position and
             // player movement does not drag it.
             trail.parent = null;
-            var trail1 = trail.GetComponent<TrailRenderer> ();
-            trail1.sortingLayerName = "Main";
-            trail1.sortingOrder = 3;
+            var trailRenderer = trail.GetComponent<TrailRenderer> ();
+            trailRenderer.sortingLayerName = "Main";
+            trailRenderer.sortingOrder = 3;
         }
 
         void CacheComponent ()

@@ -99,11 +99,11 @@ namespace Gameplay
 
 			// Random.Range with ints excludes the top, so this gives 3 or 4.
 			StickmanController.BladeNumber = Random.Range(3,5);
-			var distance = this.distance;
+			var distanceLeft = this.distance;
 			// The dash lasts distance / speed seconds. For example, distance 6 and speed 30 gives
 			// 0.2 s.
-			while (distance > 0) {
-				distance -= Time.deltaTime * this.speed;
+			while (distanceLeft > 0) {
+				distanceLeft -= Time.deltaTime * this.speed;
 				this.trans.position += Vector3.right * Time.deltaTime * this.speed;
 				yield return null;
 			}
