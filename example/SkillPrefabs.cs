@@ -255,21 +255,21 @@ public static class SkillPrefabs
 		GameObject go = skill.gameObject;
 		Set(skill, "meteorSpeed", 12f);
 		List<Transform> meteors = new List<Transform>();
-		List<ParticleSystem> fx = new List<ParticleSystem>();
-		List<GameObject> fx2 = new List<GameObject>();
+		List<ParticleSystem> groundFx = new List<ParticleSystem>();
+		List<GameObject> craters = new List<GameObject>();
 		for (int i = 0; i < 5; i++)
 		{
 			GameObject meteor = Go("Meteor " + i, go, false);
 			Strike(meteor, new Vector2(1.2f, 1.2f), Vector2.zero, true);
 			meteors.Add(meteor.transform);
-			fx.Add(Add<ParticleSystem>(Go("Fx Ground " + i, go)));
+			groundFx.Add(Add<ParticleSystem>(Go("Fx Ground " + i, go)));
 			GameObject crater = Go("Fx Ground 2 " + i, go, false);
 			HideAfter(crater, 0.5f);
-			fx2.Add(crater);
+			craters.Add(crater);
 		}
 		Set(skill, "listMeteor", meteors);
-		Set(skill, "listFxGround", fx);
-		Set(skill, "listFxGround2", fx2);
+		Set(skill, "listFxGround", groundFx);
+		Set(skill, "listFxGround2", craters);
 		Set(skill, "listExplosionSound", Many<AudioSource>(go, "SFX Explosion", 2));
 		Set(skill, "listFallSound", Many<AudioSource>(go, "SFX Fall", 2));
 	}
