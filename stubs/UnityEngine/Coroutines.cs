@@ -225,35 +225,35 @@ namespace UnityEngine
 						c.done = true;
 					continue;
 				}
-				object y = top.Current;
+				object yielded = top.Current;
 				c.yieldFrame = frameCount;
 				c.waitPhase = Phase.Update;
 				c.custom = null;
 				c.waitFor = null;
 				c.resumeAt = 0;
-				if (y is WaitForSeconds)
+				if (yielded is WaitForSeconds)
 				{
-					c.resumeAt = time + ((WaitForSeconds)y).seconds;
+					c.resumeAt = time + ((WaitForSeconds)yielded).seconds;
 				}
-				else if (y is WaitForFixedUpdate)
+				else if (yielded is WaitForFixedUpdate)
 				{
 					c.waitPhase = Phase.Fixed;
 				}
-				else if (y is WaitForEndOfFrame)
+				else if (yielded is WaitForEndOfFrame)
 				{
 					c.waitPhase = Phase.EndOfFrame;
 				}
-				else if (y is CustomYieldInstruction)
+				else if (yielded is CustomYieldInstruction)
 				{
-					c.custom = (CustomYieldInstruction)y;
+					c.custom = (CustomYieldInstruction)yielded;
 				}
-				else if (y is Coroutine)
+				else if (yielded is Coroutine)
 				{
-					c.waitFor = (Coroutine)y;
+					c.waitFor = (Coroutine)yielded;
 				}
-				else if (y is IEnumerator)
+				else if (yielded is IEnumerator)
 				{
-					c.stack.Add((IEnumerator)y);
+					c.stack.Add((IEnumerator)yielded);
 					continue;
 				}
 				return;
