@@ -134,10 +134,10 @@ namespace UnityEngine
 				return true;
 			if (depth > 10)
 				return false;
-			object done;
-			if (map.TryGetValue(v, out done))
+			object copied;
+			if (map.TryGetValue(v, out copied))
 			{
-				result = done;
+				result = copied;
 				return true;
 			}
 			Delegate d = v as Delegate;
