@@ -149,7 +149,7 @@ namespace UI
             // the failure sound.
             if (canvasAsset.CheckForGoldConsume(characterInitData.UnlockPrice)) {
                 canvasAsset.ModifyGoldAsset(-characterInitData.UnlockPrice);
-                SoundManager.Instance.MakeSFXUISound(1);
+                SoundManager.Instance.MakeSFXUISound(SFXUI.BUY_ITEM);
                 switch (currentShowedID) {
                     case 0:
                         BinaryDataManager.Instance.Character0Data.Available = true;
@@ -182,7 +182,7 @@ namespace UI
                 StartCoroutine(canvasQuest.UpdateSpecificQuestStatus(EMainQuest.UNLOCKCHARACTER));
                 AnalyticsManager.Instance.SendEvent("Unlock Hero", "On Click", "hero " + currentShowedID);
             } else {
-                SoundManager.Instance.MakeSFXUISound(0);
+                SoundManager.Instance.MakeSFXUISound(SFXUI.NOT_AVAILABLE);
             }
         }
 
@@ -192,7 +192,7 @@ namespace UI
         /// Callers must set currentShowedID to the same ID first, as DonePurchaseCallback does.
         /// </summary>
         public void SuccessUnlockCharacter(int characterID) {
-            SoundManager.Instance.MakeSFXUISound(1);
+            SoundManager.Instance.MakeSFXUISound(SFXUI.BUY_ITEM);
             buttonUnlock.SetActive(false);
             buttonTry.SetActive(false);
             listVisualCharacterInfo[characterID].iconLock.SetActive(false);
@@ -221,7 +221,7 @@ namespace UI
             int priceUpgrade = GetSkillUpgradePrice(skillID);
             if (canvasAsset.CheckForGoldConsume(priceUpgrade)) {
                 canvasAsset.ModifyGoldAsset(-priceUpgrade);
-                SoundManager.Instance.MakeSFXUISound(2);
+                SoundManager.Instance.MakeSFXUISound(SFXList.UPGRADE);
                 listSkillInfo[skillID].upgradeFx.Play();
                 switch (currentShowedID) {
                     case 0:
@@ -248,7 +248,7 @@ namespace UI
                 ShowSkillInfo(currentShowedID);
                 AnalyticsManager.Instance.SendEvent("Upgrade Skill Hero " + currentShowedID, "On Click", "Skill " + skillID);
             } else {
-                SoundManager.Instance.MakeSFXUISound(0);
+                SoundManager.Instance.MakeSFXUISound(SFXList.REFUSED);
             }
         }
 
