@@ -288,9 +288,9 @@ namespace UI
                     int data = BinaryDataManager.Instance.GameStatistics.GetData(manualMainQuest.listMainQuest[i].eMainQuest);
                     // Side effect: reaching a target marks the quest completed and turns on the
                     // notify badge, even when only called to draw.
-                    if (data >= target && !listCompletedMainQuest.Contains((EMainQuest)eMainQuest))
+                    if (data >= target && !listCompletedMainQuest.Contains(eMainQuest))
                     {
-                        listCompletedMainQuest.Add((EMainQuest)eMainQuest);
+                        listCompletedMainQuest.Add(eMainQuest);
                         questNotify.SetActive(true);
                     }
                     return (float)data / (float)target;
