@@ -225,15 +225,7 @@ namespace UI
                 listVisualMainQuest[i].textReward.gameObject.SetActive(false);
                 return;
             }
-            Text rewardValue = listVisualMainQuest[i].textReward;
-
-            List<MainQuestTargetAndReward> listTargetAndReward = manualMainQuest.listMainQuest[i].listQuestTargetAndReward;
-            SMainQuestStatus questStatus = BinaryDataManager.Instance.MainQuestData.listMainQuestStatus[i];
-            int index = questStatus.CurrentTargetIndex;
-            MainQuestTargetAndReward currentTargetAndReward = listTargetAndReward[index];
-            SQuestAndReward reward = currentTargetAndReward.listReward[0];
-
-            rewardValue.text = reward.rewardValue.ToString();
+            listVisualMainQuest[i].textReward.text = manualMainQuest.listMainQuest[i].listQuestTargetAndReward[BinaryDataManager.Instance.MainQuestData.listMainQuestStatus[i].CurrentTargetIndex].listReward[0].rewardValue.ToString();
 
             listVisualMainQuest[i].questContent.text = PresentMainQuestContent(manualMainQuest.listMainQuest[i].eMainQuest, manualMainQuest.listMainQuest[i].listQuestTargetAndReward[BinaryDataManager.Instance.MainQuestData.listMainQuestStatus[i].CurrentTargetIndex].target);
 
