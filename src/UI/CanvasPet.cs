@@ -113,36 +113,36 @@ namespace UI
             // Level is 1-based, and its abilities sit at index level - 1; for example level 3
             // reads PetAbilityLevel[2]. Level 0 or a level above the table size is out of range.
             var level = GetPetData(GameplayConstructor.Instance.PetID).Level;
-            var data = listVisualPetInfo[GameplayConstructor.Instance.PetID].manualPetData;
+            var manualPetData = listVisualPetInfo[GameplayConstructor.Instance.PetID].manualPetData;
             // Level abilities give gold and score bonuses. Special abilities are applied at every
             // level.
-            for (var i = 0; i < data.PetAbilityLevel[level - 1].ListPetAbility.Count; i++)
+            for (var i = 0; i < manualPetData.PetAbilityLevel[level - 1].ListPetAbility.Count; i++)
             {
-                switch (data.PetAbilityLevel[level - 1].ListPetAbility[i].EPetAbility)
+                switch (manualPetData.PetAbilityLevel[level - 1].ListPetAbility[i].EPetAbility)
                 {
                     case EPetAbility.BONUS_GOLD:
-                        MainCharacterData.Instance.GoldBonusFactor += data.PetAbilityLevel[level - 1].ListPetAbility[i].BonusValue;
+                        MainCharacterData.Instance.GoldBonusFactor += manualPetData.PetAbilityLevel[level - 1].ListPetAbility[i].BonusValue;
                         break;
 
                     case EPetAbility.BONUS_SCORE:
-                        MainCharacterData.Instance.AddScoreSourceBonus(SoundManager.Instance.GetString("Pet bonus word") + data.PetName, data.PetAbilityLevel[level - 1].ListPetAbility[i].BonusValue);
+                        MainCharacterData.Instance.AddScoreSourceBonus(SoundManager.Instance.GetString("Pet bonus word") + manualPetData.PetName, manualPetData.PetAbilityLevel[level - 1].ListPetAbility[i].BonusValue);
                         break;
                 }
             }
 
-            for (var i = 0; i < data.ListSpecialAbility.Count; i++)
+            for (var i = 0; i < manualPetData.ListSpecialAbility.Count; i++)
             {
-                switch (data.ListSpecialAbility[i].EPetAbility)
+                switch (manualPetData.ListSpecialAbility[i].EPetAbility)
                 {
                     case EPetAbility.BONUS_HEALTH:
                         // The health bonus is truncated to int, so 2.9 adds 2.
-                        MainCharacterData.Instance.Health += (int)data.ListSpecialAbility[i].BonusValue;
+                        MainCharacterData.Instance.Health += (int)manualPetData.ListSpecialAbility[i].BonusValue;
                         break;
                     case EPetAbility.REDUCECOOLDOWN:
-                        MainCharacterData.Instance.ReduceCoolDownFactor += data.ListSpecialAbility[i].BonusValue;
+                        MainCharacterData.Instance.ReduceCoolDownFactor += manualPetData.ListSpecialAbility[i].BonusValue;
                         break;
                     case EPetAbility.INCREASEDURATION:
-                        MainCharacterData.Instance.IncreaseDurationFactor += data.ListSpecialAbility[i].BonusValue;
+                        MainCharacterData.Instance.IncreaseDurationFactor += manualPetData.ListSpecialAbility[i].BonusValue;
                         break;
                     default:
                         break;
@@ -156,11 +156,11 @@ namespace UI
         /// </summary>
         public void SummonAPet(int petID)
         {
-            var count = listVisualPetInfo[petID].manualPetData.SummonPrice;
+            var summonPrice = listVisualPetInfo[petID].manualPetData.SummonPrice;
 
             // A failed check also flashes the price text for material pets through
             // CheckForConsumeMaterial.
-            if(!CheckForConsumeMaterial(petID, count))
+            if(!CheckForConsumeMaterial(petID, summonPrice))
             {
                 SoundManager.Instance.MakeSFXUISound(SFXUI.NOT_AVAILABLE);
                 return;
@@ -168,7 +168,7 @@ namespace UI
 
             // Payment is taken before the pet is unlocked, and the unlocked-pet statistic goes up
             // on every summon.
-            ModifyMaterialData(petID, -count);
+            ModifyMaterialData(petID, -summonPrice);
             SoundManager.Instance.MakeSFXUISound(SFXUI.BUY_ITEM);
             GetPetData(petID).Available = true;
             BinaryDataManager.Instance.GameStatistics.PetUnlocked++;
