@@ -119,7 +119,7 @@ namespace Gameplay
 		{
 			goldBonusValue = (int)(playerGoldManager.CollectedGold * MainCharacterData.Instance.GoldBonusFactor);
 			textGold.text = string.Format ("{0}    <color=#FFFF00FF>+ {1}</color>", playerGoldManager.CollectedGold, goldBonusValue);
-			AnalyticsManager.Instance.SendEvent ("Thanh tich", "Gameover", "Collected Gold", (long)(playerGoldManager.CollectedGold + goldBonusValue));
+			AnalyticsManager.Instance.SendEvent ("Thanh tich", "Gameover", "Collected Gold", playerGoldManager.CollectedGold + goldBonusValue);
 		}
 
 		private void ShowScoreDetail ()

@@ -57,7 +57,7 @@ namespace Gameplay
             // separate physics steps.
             yield return new WaitForFixedUpdate();
 
-            mainCharacter = Instantiate(Resources.Load(string.Format("Prefabs/Character/Stickman {0}", GameplayConstructor.Instance.HeroID)) as GameObject) as GameObject;
+            mainCharacter = Instantiate(Resources.Load(string.Format("Prefabs/Character/Stickman {0}", GameplayConstructor.Instance.HeroID)) as GameObject);
             mainCharacter.SetActive(true);
 
             yield return new WaitForFixedUpdate();

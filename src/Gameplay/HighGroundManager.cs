@@ -29,19 +29,19 @@ namespace Gameplay
             // Pool sizes are fixed; nothing here grows a pool when it runs out.
             for (int i = 0; i < 10; i++)
             {
-                GameObject highGroundTemp = Instantiate(highGround1) as GameObject;
+                GameObject highGroundTemp = Instantiate(highGround1);
                 poolHighGround1.Add(highGroundTemp.transform);
             }
 
             for (int i = 0; i < 8; i++)
             {
-                GameObject highGroundTemp = Instantiate(highGround2) as GameObject;
+                GameObject highGroundTemp = Instantiate(highGround2);
                 poolHighGround2.Add(highGroundTemp.transform);
             }
 
             for (int i = 0; i < 5; i++)
             {
-                GameObject highGroundTemp = Instantiate(highGround3) as GameObject;
+                GameObject highGroundTemp = Instantiate(highGround3);
                 poolHighGround3.Add(highGroundTemp.transform);
             }
         }

@@ -27,7 +27,7 @@ namespace Gameplay
 
 		private void GetPetComponent()
 		{
-			pet	= (GameObject)Instantiate(Resources.Load(string.Format("Prefabs/Pets/Pref Pet {0}", GameplayConstructor.Instance.PetID)) as GameObject);
+			pet	= Instantiate(Resources.Load(string.Format("Prefabs/Pets/Pref Pet {0}", GameplayConstructor.Instance.PetID)) as GameObject);
 		}
 
 		private void GameStateChangedCallback(GameState state)

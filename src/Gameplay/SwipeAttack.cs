@@ -87,7 +87,7 @@ namespace Gameplay
 
 		void On_Swipe (Gesture gesture)
 		{
-			fingerPosition = (Vector3)gesture.GetTouchToWorldPoint (5f);
+			fingerPosition = gesture.GetTouchToWorldPoint (5f);
 			trail.position = fingerPosition;
 		}
 
