@@ -57,9 +57,7 @@ namespace Gameplay {
 
 			// LookRotation then the euler remap turns the flight direction into a z rotation for
 			// the 2D sprite.
-			Quaternion i = Quaternion.LookRotation (-throwLine);
-
-			transSpear.rotation = i;
+			transSpear.rotation = Quaternion.LookRotation (-throwLine);
 
 			transSpear.eulerAngles = new Vector3 (0, 0, -transSpear.eulerAngles.x);
 
