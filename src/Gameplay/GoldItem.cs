@@ -92,15 +92,15 @@ namespace Gameplay
             PlayerGoldManager.magnetAbility -= new PlayerGoldManager.MagnetAbility(MagnetAbilityCallback);
         }
 
-        private void MagnetAbilityCallback(Transform trans)
+        private void MagnetAbilityCallback(Transform target)
         {
             // A null target means the magnet has ended. Coins already inside the coroutine still
             // finish their flight.
-            if (trans == null)
+            if (target == null)
                 enabled = false;
             else
             {
-                targetTrans = trans;
+                targetTrans = target;
                 DoMoveToTarget();
             }
         }

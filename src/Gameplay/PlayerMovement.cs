@@ -195,10 +195,10 @@ namespace Gameplay
 				}
 				break;
 			case EasyTouch.SwipeDirection.Down:
-				RaycastHit2D ray3 = Physics2D.Raycast(lowerRayPoint.position, Vector2.down, 10.0f, whatIsGround);
-				if(ray3)
+				RaycastHit2D lowerRay = Physics2D.Raycast(lowerRayPoint.position, Vector2.down, 10.0f, whatIsGround);
+				if(lowerRay)
 				{
-					yPosition				= ray3.point.y;
+					yPosition				= lowerRay.point.y;
 					if(Mathf.Abs(trans.position.y - yPosition) < 2.0f)
 					{
 						yield break;

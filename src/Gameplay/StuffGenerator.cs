@@ -828,15 +828,14 @@ namespace Gameplay
         /// </summary>
         private IEnumerator SelectGameplayItem()
         {
-            var tempRate = 0;
-            tempRate = Random.Range(1, 101);
-            if (tempRate <= stageManager.stageData.listSubStage[stageManager.currentSubStage].goldRate)
+            var randNumber = Random.Range(1, 101);
+            if (randNumber <= stageManager.stageData.listSubStage[stageManager.currentSubStage].goldRate)
                 StartCoroutine(goldGenerator.GenerateGoldGameplayItem(new Vector3(hgPosition.x,
                     Random.Range(-1.5f, 2f), 0)));
             yield return new WaitForFixedUpdate();
 
-            tempRate = Random.Range(1, 101);
-            if (tempRate <= stageManager.stageData.listSubStage[stageManager.currentSubStage].dualGoldRate &&
+            randNumber = Random.Range(1, 101);
+            if (randNumber <= stageManager.stageData.listSubStage[stageManager.currentSubStage].dualGoldRate &&
                 !pfDualGoldItem.gameObject.activeSelf)
             {
                 pfDualGoldItem.position = new Vector3(hgPosition.x, Random.Range(-1.5f, 2f), 0);
@@ -846,8 +845,8 @@ namespace Gameplay
             {
                 yield return new WaitForFixedUpdate();
 
-                tempRate = Random.Range(1, 101);
-                if (tempRate <= stageManager.stageData.listSubStage[stageManager.currentSubStage].magnetRate &&
+                randNumber = Random.Range(1, 101);
+                if (randNumber <= stageManager.stageData.listSubStage[stageManager.currentSubStage].magnetRate &&
                     !pfMagnetItem.gameObject.activeSelf)
                 {
                     pfMagnetItem.position = new Vector3(hgPosition.x, Random.Range(-1.5f, 2f),
@@ -858,8 +857,8 @@ namespace Gameplay
                 {
                     yield return new WaitForFixedUpdate();
 
-                    tempRate = Random.Range(1, 101);
-                    if (tempRate <= stageManager.stageData.listSubStage[stageManager.currentSubStage].plusHealthRate &&
+                    randNumber = Random.Range(1, 101);
+                    if (randNumber <= stageManager.stageData.listSubStage[stageManager.currentSubStage].plusHealthRate &&
                         !pfPlusHealthItem.gameObject.activeSelf)
                     {
                         pfPlusHealthItem.position =
@@ -870,8 +869,8 @@ namespace Gameplay
                     {
                         yield return new WaitForFixedUpdate();
 
-                        tempRate = Random.Range(1, 101);
-                        if (tempRate <= stageManager.stageData.listSubStage[stageManager.currentSubStage].staminaRate &&
+                        randNumber = Random.Range(1, 101);
+                        if (randNumber <= stageManager.stageData.listSubStage[stageManager.currentSubStage].staminaRate &&
                             !pfStaminaItem.gameObject.activeSelf)
                         {
                             pfStaminaItem.position =
@@ -882,8 +881,8 @@ namespace Gameplay
                         {
                             yield return new WaitForFixedUpdate();
 
-                            tempRate = Random.Range(1, 101);
-                            if (tempRate <= stageManager.stageData.listSubStage[stageManager.currentSubStage]
+                            randNumber = Random.Range(1, 101);
+                            if (randNumber <= stageManager.stageData.listSubStage[stageManager.currentSubStage]
                                     .packGoldRate && !pfPackGoldItem.gameObject.activeSelf)
                             {
                                 // Pack gold is always placed at height 0, unlike the other items.
