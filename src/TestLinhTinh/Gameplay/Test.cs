@@ -61,8 +61,8 @@ namespace TestLinhTinh.Gameplay
 		private float RangeToTarget ()
 		{
 			// Distance uses only x and y, ignoring depth.
-			var vector = new Vector3 (target.x - trans.position.x, target.y - trans.position.y, 0);
-			return vector.magnitude;
+			var range = new Vector3 (target.x - trans.position.x, target.y - trans.position.y, 0);
+			return range.magnitude;
 		}
 
 		private void FindTarget ()
@@ -78,11 +78,11 @@ namespace TestLinhTinh.Gameplay
 
 		private void LookAtPos ()
 		{
-			Vector3 vector3 = new Vector3 (target.x - trans.position.x, target.y - trans.position.y, 0f);
+			Vector3 direction = new Vector3 (target.x - trans.position.x, target.y - trans.position.y, 0f);
 			// Converts radians to degrees for AngleAxis.
-			float num = Mathf.Atan2 (vector3.y, vector3.x) * 57.29578f;
-			Quaternion b = Quaternion.AngleAxis (num, Vector3.forward);
-			trans.rotation = Quaternion.Lerp (trans.rotation, b, Time.deltaTime * currentRotateSpeed);
+			float angle = Mathf.Atan2 (direction.y, direction.x) * Mathf.Rad2Deg;
+			Quaternion targetRotation = Quaternion.AngleAxis (angle, Vector3.forward);
+			trans.rotation = Quaternion.Lerp (trans.rotation, targetRotation, Time.deltaTime * currentRotateSpeed);
 		}			
 	}
 }
