@@ -1,19 +1,15 @@
-// Stand-in for the push notification service (a server, not rebuilt): the tags sent to it are kept and printed,
+// Stand-in for the push notification service (a server, not rebuilt): the tags sent to it are printed,
 // and the host raises the notification the player opens, with the data it carries (a reward's key and amount).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class PushService
 {
-    static readonly List<string> sentTags = new List<string>();
-
     /// <summary>Raised when the player opens a notification: its reward key and amount.</summary>
     public static event Action<string, int> NotificationOpened;
 
     public static void SendTag(string tag)
     {
-        sentTags.Add(tag);
         Debug.Log("[Push] tag sent: " + tag);
     }
 
