@@ -234,9 +234,9 @@ public class DailyQuestManager : MonoBehaviour
 
     public void RefreshDailyQuest(DateTime currentTime)
     {
-        DateTime LastLog = BinaryDataManager.Instance.GameStatistics.LastLogin;
+        DateTime LastLog = BinaryDataManager.Instance.GameStatistics.LastLogin.ToUniversalTime();
         DateTime LastLogin = new DateTime(LastLog.Year, LastLog.Month, LastLog.Day, 21, 0, 0, System.DateTimeKind.Utc);
-        if (LastLogin.AddDays(1) < currentTime.ToUniversalTime())
+        if (LastLogin.AddDays(LastLogin > LastLog ? 0 : 1) < currentTime.ToUniversalTime())
         {
             SelectDailyQuest();
             BinaryDataManager.Instance.GameStatistics.LastLogin = currentTime;

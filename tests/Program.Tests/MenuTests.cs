@@ -225,6 +225,14 @@ public class MenuTests
 		Assert.Equal(0, DailyQuestManager.Instance.DailyQuestData.CurrentDailyQuestID);
 		Assert.Equal(6, DailyQuestManager.Instance.DailyQuestData.listDailyQuest.Count);
 		Assert.Equal(DateTime.Now.Date, Stats.LastLogin.Date);
+
+		// Renewed yesterday before 21:00 UTC: today's time is past that reset.
+		DateTime now = new DateTime(2026, 12, 14, 12, 0, 0, DateTimeKind.Utc).ToLocalTime();
+		DailyQuestManager.Instance.DailyQuestData.CurrentDailyQuestID = 1;
+		Stats.LastLogin = now.AddDays(-1);
+		DailyQuestManager.Instance.RefreshDailyQuest(now);
+		Assert.Equal(0, DailyQuestManager.Instance.DailyQuestData.CurrentDailyQuestID);
+		Assert.Equal(now, Stats.LastLogin);
 	}
 
 	[Fact]
